@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExitApp : MonoBehaviour 
+{
+	public void OnExit()
+	{
+		Application.Quit();
+	}
+}
