@@ -13,7 +13,7 @@ public class SetString : MonoBehaviour {
 		this.gameObject.GetComponent<GUIText>().text = setThai(this.gameObject.GetComponent<GUIText>().text);
 	}
 
-	string setThai(string str) {
+	internal static string setThai(string str) {
 
 		char[] arrCh = str.ToCharArray();
 

@@ -47,12 +47,14 @@ public class StartDB : MonoBehaviour
 			File.Copy(Application.streamingAssetsPath+"/contents.db",Application.persistentDataPath+"/contents/contents.db",false);			
 		}
 		// If both databases exist, the legacy file is deleted without migrating, so the migration
-		// below only runs when contents.db is absent.
+		// below only runs when contents.db is absent, and starts from a copy of the bundled one.
 		if(File.Exists(pathDesPaidDB) && File.Exists(pathFreeDB))
 			File.Delete(pathFreeDB);
 		
 		if(File.Exists(pathFreeDB) && !File.Exists(pathDesPaidDB))
 		{
+			// The bundled contents.db is copied first, so the migrated contents have their table.
+			File.Copy(pathSrcPaidDB, pathDesPaidDB);
 			freeConn = new SqliteConnection("URI=file:"+pathFreeDB);
 			freeConn.Open();
 			freeCmd = freeConn.CreateCommand();

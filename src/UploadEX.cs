@@ -125,21 +125,3 @@ public class UploadEX : MonoBehaviour {
 		gameObject.SetActive(false);
 	}
 }
-
-public class courseware {
-	public int id;
-	public string code;
-	public int index;
-	public string name;
-	public int course_id;
-	public string description;
-}
-
-public class module {
-	public int id;
-	public string code;
-	public int index;
-	public string name;
-	public string description;
-	public int courseware_id;
-}

@@ -29,7 +29,9 @@ public struct courseware
 {
     public Int32 id;
     public string code;
+    public Int32 index;
     public string name;
+    public Int32 course_id;
     public string description;
     public float price;
     public string create_date;
@@ -52,7 +54,9 @@ public struct module
 {
     public Int32 id;
     public string courseware_code;
+    public Int32 courseware_id;
     public string code;
+    public Int32 index;
     public string name;
     public string description;
     public float price;

@@ -9,7 +9,7 @@ using System;
 /// Edit and export panel over the file list: while it is active, the file rows in content are
 /// replaced by editable rows held in editListItem, and the main menu buttons are hidden.
 /// </summary>
-public class ImportSetting : MonoBehaviour {
+public class AddFileContentEdit : MonoBehaviour {
 	public GameObject MENU;
 	private		static	AddFileContentEdit _current;
 	public GameObject itemEdit;
@@ -27,6 +27,9 @@ public class ImportSetting : MonoBehaviour {
 	GameObject[] editListItem;
 	public bool markall;
 	public UILabel	markTxt;
+	// The files of an import, read by CreateRowsImport.
+	public int[] cid = new int[0];
+	public string[] cname = new string[0];
 	
 	/// <summary>
 	/// Cached lookup of the scene's AddFileContentEdit; outside play mode it searches again on

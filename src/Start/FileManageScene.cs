@@ -1,0 +1,10 @@
+namespace Start
+{
+    public static class FileManageScene
+    {
+        public static void Build()
+        {
+            Shared.Build();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Start
+{
+    public static class QuestionManagerScene
+    {
+        public static void Build()
+        {
+            Shared.Build();
+        }
+    }
+}
