@@ -228,5 +228,8 @@ INSERT INTO matchVocab (id, vid, langid, text) VALUES (129, 63, 36, 'สถา�
 INSERT INTO matchVocab (id, vid, langid, text) VALUES (130, 64, 36, 'ถูก');
 INSERT INTO matchVocab (id, vid, langid, text) VALUES (131, 65, 36, 'ผิด');
 INSERT INTO matchVocab (id, vid, langid, text) VALUES (132, 66, 36, 'ถ่ายภาพ');
+INSERT INTO vocab (id, param) VALUES (67, 'CCC_EXCHANGE');
+INSERT INTO matchVocab (id, vid, langid, text) VALUES (133, 67, 1, 'Content exchange');
+INSERT INTO matchVocab (id, vid, langid, text) VALUES (134, 67, 36, 'แลกเปลี่ยนเนื้อหา');
 
 COMMIT;

@@ -46,9 +46,7 @@ public class AddFileContentEdit : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Flips markall and applies it to every row. The loop bound is the child count of the first
-	/// child of content, not editListItem.Length, so the two must match or rows are skipped or
-	/// indexing throws.
+	/// Flips markall and applies it to every row of content.
 	/// </summary>
 	public void SelectAll() {
 		markall = !markall;
@@ -58,7 +56,7 @@ public class AddFileContentEdit : MonoBehaviour {
 		else
 			markTxt.text = "Mark All";
 		
-		for(int i=0;i<content.GetChild(0).childCount;i++)
+		for(int i=0;i<content.childCount;i++)
 		{
 			print(content.GetChild(0).name);
 			editListItem[i].GetComponent<AddFileContentListItemEdit>().SelectAll(markall);

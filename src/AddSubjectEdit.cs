@@ -142,7 +142,14 @@ public class AddSubjectEdit : MonoBehaviour {
 		}
 	}
 		
+	/// <summary>
+	/// Writes every row's current input text back as the name of its level's record.
+	/// </summary>
 	public void SaveName(){
+		string level = AddSubjectMenu.current.selectMenu.name.ToLower();
+		for(int i = 0;i < editListItem.Length;i++){
+			QAController.EditLevel(level, editListItem[i].GetComponent<AddSubjectListItemEdit>().id, editListItem[i].GetComponent<UIInput>().value);
+		}
 	}
 
 	/// <summary>
@@ -152,6 +159,7 @@ public class AddSubjectEdit : MonoBehaviour {
 	public void Delete(){
 		for(int i = 0;i < editListItem.Length;i++){
 			if(editListItem[i].GetComponent<AddSubjectListItemEdit>().on){
+				QAController.DeleteData(editListItem[i].GetComponent<AddSubjectListItemEdit>().id, AddSubjectMenu.current.selectMenu.name.ToLower(), "id");
 				Destroy(editListItem[i]);
 			}
 		}

@@ -55,6 +55,7 @@ public class MenuFileContent : MonoBehaviour {
 	// Use this for initialization
 	void Start () {	
 		menuString = new int[]{PlayerPrefs.GetInt("cfid")};
+		SortMenu();
 	}
 	
 	public void AddEvent()

@@ -541,6 +541,16 @@ public class QAController : MonoBehaviour   {
         dbManager.Execute("UPDATE contents SET'name' = ? , 'isshared' = 'true' , 'ownerid' = '1' , 'sort' = '0' , 'revision' = '0' WHERE id = ?", contentName , id);    
 	}
 
+	/// <summary>
+	/// Renames a grade, subject, unit or objective; the table and its name column are both called
+	/// after the level.
+	/// </summary>
+	public static void EditLevel(string level, int id, string name) {
+		dbManager.workingName = "contents/contents.db";
+		dbManager.Initialize(true);
+		dbManager.Execute("UPDATE " + level + " SET " + level + " = ? WHERE id = ?", name, id);
+	}
+
 	public static void DeleteData(int id, string tableName, string parent) {
         // The manager is closed before workingName changes, then reopened, so the DELETE runs on
         // contents.db. Any caller keeps using contents.db after this returns.

@@ -77,6 +77,7 @@ public class MenuFile : MonoBehaviour {
 		menuString = new int[]{PlayerPrefs.GetInt("grade"),PlayerPrefs.GetInt("subject"),PlayerPrefs.GetInt("unit"),PlayerPrefs.GetInt("objective")};
 		LoadData();	
 		SetFile();
+		SortMenu();
 	}
 	
 	public	void	ReLoad()

@@ -25,6 +25,16 @@ namespace Tests
             prepare?.Invoke(data);
         }
 
+        /// <summary>Starts the program again on the same data folder and runs it to the Login scene.</summary>
+        public static void Restart()
+        {
+            PlayerPrefs.Save();
+            Start.Program.Setup();
+            Player.Reset(Data);
+            Load(0);
+            Player.Run(4);
+        }
+
         /// <summary>Loads a scene and lets it start.</summary>
         public static void Load(int scene)
         {

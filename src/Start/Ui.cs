@@ -86,6 +86,18 @@ namespace Start
             return s;
         }
 
+        /// <summary>A hidden box that asks for a name: its component, a title, an input, and Create and Close buttons.</summary>
+        public static GameObject NameBox<T>(Transform parent, Action<T, UILabel, UIInput, UIButton> wire, Func<T, EventDelegate.Callback> onCreate, Func<T, EventDelegate.Callback> onClose) where T : MonoBehaviour
+        {
+            GameObject g = Obj("InputBox", parent, false);
+            T box = g.Add<T>();
+            UILabel title = Label(g.transform, "Title");
+            UIInput input = Input(g.transform, "Input");
+            wire(box, title, input, Button(g.transform, "Create", "CCC_CREATE", onCreate(box)).GetComponent<UIButton>());
+            Button(g.transform, "Close", "CCC_CLOSE", onClose(box));
+            return g;
+        }
+
         public static void OnChange(UIPopupList popup, Action<UIPopupList> action)
         {
             popup.onChange.Add(new EventDelegate(() => action(popup)));

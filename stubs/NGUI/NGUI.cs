@@ -28,8 +28,9 @@ public class EventDelegate : EventDelegateBase
     {
         if (callback != null) { Player.Safe(() => callback()); return; }
         if (target == null) return;
-        System.Reflection.MethodInfo m = target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (parameters?.Length ?? 0));
+        System.Reflection.MethodInfo m = (parameters?.Length ?? 0) == 0 ? Player.FindMethod(target.GetType(), methodName, null)
+            : target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == parameters.Length);
         object result = Player.Safe(() => m.Invoke(target, parameters ?? new object[0]));
         if (result is System.Collections.IEnumerator e) target.StartCoroutine(e);
     }

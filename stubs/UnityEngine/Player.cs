@@ -354,17 +354,24 @@ namespace UnityEngine
             RunCoroutines();
             foreach (Behaviour b in behaviours.ToList())
                 if (!b.destroyed && states.TryGetValue(b, out BehaviourState s) && s.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
+            FlushDestroyed();
             endOfFrame = true;
             RunCoroutines();
             endOfFrame = false;
             Input.EndFrame();
+            FlushDestroyed();
+            if (pendingLoad >= 0) { int i = pendingLoad; pendingLoad = -1; DoLoad(i); }
+        }
+
+        /// <summary>Destroy takes effect after the frame's updates, before its end-of-frame coroutines.</summary>
+        static void FlushDestroyed()
+        {
             while (toDestroy.Count > 0)
             {
                 Object o = toDestroy[0];
                 toDestroy.RemoveAt(0);
                 DestroyNow(o);
             }
-            if (pendingLoad >= 0) { int i = pendingLoad; pendingLoad = -1; DoLoad(i); }
         }
 
         /// <summary>Runs frames of 1/60 s for <paramref name="seconds"/> of game time, waiting for web answers as they come.</summary>
