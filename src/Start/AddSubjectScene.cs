@@ -56,7 +56,8 @@ namespace Start
             edit.itemEdit = EditRow("ItemEdit", "Select");
 
             Slide(shared, export, bar, menu.content.gameObject);
-            Ui.Button(r, "Back", "CCC_BACK", shared.settings.BackScene);
+            Ui.Guide(shared.tip, add, editButton, export.gameObject);
+            Ui.Icon(Ui.Button(r, "Back", "CCC_BACK", shared.settings.BackScene));
         }
 
         /// <summary>The breadcrumb: one label a level, named and worded after it; a click hands the label to the callback.</summary>

@@ -71,7 +71,8 @@ namespace Start
             edit.markTxt.text = "Mark All";
             edit.itemEdit = AddSubjectScene.EditRow("ItemEdit", "Select", true);
 
-            Ui.Button(r, "Back", "CCC_BACK", shared.settings.BackScene);
+            Ui.Guide(shared.tip, add, editButton, exportButton, import.gameObject, dl, ul);
+            Ui.Icon(Ui.Button(r, "Back", "CCC_BACK", shared.settings.BackScene));
         }
     }
 }

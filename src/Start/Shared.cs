@@ -12,6 +12,7 @@ namespace Start
         public SettingScript settings;
         public FileBrowser browser;
         public GameObject debugText;
+        public GameObject tip;
 
         public static Shared Build()
         {
@@ -32,6 +33,9 @@ namespace Start
             Ui.Obj("Sender", r).Add<Sender>().mainUrl = Program.ServiceUrl;
             s.browser = Ui.Obj("FileBrowser", r).Add<FileBrowser>();
             s.debugText = Ui.Label(r, "DebugText").gameObject;
+            s.tip = Player.Prefab(Ui.Label(null, "Tip").gameObject);
+            GameObject exit = Ui.Icon(Ui.Button(r, "Exit", "CCC_EXIT"));
+            exit.Add<UIButton>().onClick.Add(new EventDelegate(exit.Add<ExitApp>().OnExit));
 
             GameObject settingsObj = Ui.Obj("Settings", r, false);
             SettingScript settings = s.settings = settingsObj.Add<SettingScript>();

@@ -86,6 +86,32 @@ namespace Start
             return s;
         }
 
+        /// <summary>Hovering shows the button's word as a tip after a second (OnGuide).</summary>
+        public static void Guide(GameObject tip, params GameObject[] buttons)
+        {
+            foreach (GameObject button in buttons)
+            {
+                OnGuide guide = button.Add<OnGuide>();
+                guide.PrefPopupGuide = tip;
+                guide.description = button.GetComponent<OnSwitchLang>().description;
+                guide.addPosFromOrigin = new Vector3(0, -50, 0);
+                UIEventTrigger hover = button.Add<UIEventTrigger>();
+                hover.onHoverOver.Add(new EventDelegate(guide.OnBtnHover));
+                hover.onHoverOut.Add(new EventDelegate(guide.OnBtnHoverOut));
+            }
+        }
+
+        /// <summary>An icon button that grows under the mouse and bounces when clicked (OnHoverBtn).</summary>
+        public static GameObject Icon(GameObject button)
+        {
+            OnHoverBtn hover = button.Add<OnHoverBtn>();
+            UIEventTrigger trigger = button.Add<UIEventTrigger>();
+            trigger.onHoverOver.Add(new EventDelegate(hover.OnOver));
+            trigger.onHoverOut.Add(new EventDelegate(hover.OnOverOut));
+            trigger.onClick.Add(new EventDelegate(hover.OnClickBtn));
+            return button;
+        }
+
         /// <summary>A hidden box that asks for a name: its component, a title, an input, and Create and Close buttons.</summary>
         public static GameObject NameBox<T>(Transform parent, Action<T, UILabel, UIInput, UIButton> wire, Func<T, EventDelegate.Callback> onCreate, Func<T, EventDelegate.Callback> onClose) where T : MonoBehaviour
         {
