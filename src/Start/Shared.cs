@@ -71,7 +71,8 @@ namespace Start
             GameObject sign = Ui.Button(account, "SignIn", null);
             login.button = sign.Add<UIButton>();
             sign.Add<OnSwitchLang>().description = "CCC_SIGNIN";
-            login.slideAlert = Ui.Obj("SlideAlert", account);
+            // Outside the popup: a sign-in closes it (Submit) as the alert slides in.
+            login.slideAlert = Ui.Obj("SlideAlert", r);
             login.slideAlert.transform.localPosition = new Vector3(-2064, 0, 0);
             Ui.Label(login.slideAlert.transform, "Alert", "", "LOGOUT");
             settingsObj.SetActive(true);

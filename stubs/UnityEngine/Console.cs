@@ -80,9 +80,11 @@ namespace UnityEngine
             Safe(() => input.Type(text));
             return true;
         }
+        /// <summary>Chooses a popup's item; a popup whose collider is off cannot be opened, as for a click.</summary>
         public static bool Select(string path, string item)
         {
-            ISelectable popup = Find(path)?.GetComponent<ISelectable>();
+            GameObject g = Find(path);
+            ISelectable popup = g != null && (g.GetComponent<Collider>() == null || Clickable(g)) ? g.GetComponent<ISelectable>() : null;
             bool ok = false;
             if (popup != null) Safe(() => { ok = popup.Choose(item); });
             return ok;
