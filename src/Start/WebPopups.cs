@@ -29,16 +29,7 @@ namespace Start
             Ui.OnChange(dl.modulePopup, list => dl.OnModuleChange(list.data));
             dl.slideSave = Slide(p, "CCC_DOWNLOAD_COMPLETE");
             CreateRowsDownload rows = dl.createRowsDownload = popup.Add<CreateRowsDownload>();
-            rows.alertMessage = Ui.Label(p, "Alert", "", "CCC_PLEASE_SIGNIN").gameObject;
-            rows._scrollViewContentsTable = Ui.Obj("Table", p);
-            rows._scrollViewContentsTable.Add<UITable>();
-            UILabel name;
-            UILabel[] types;
-            GameObject row = Row(out name, out types);
-            ContentForDownload content = row.Add<ContentForDownload>();
-            content.nameLabel = name;
-            content.typeLabels = types;
-            rows._prefContent = Player.Prefab(row);
+            rows._prefContent = Rows<ContentForDownload>(p, out rows.alertMessage, out rows._scrollViewContentsTable, (c, name, types) => { c.nameLabel = name; c.typeLabels = types; });
             Ui.Button(p, "Close", "CCC_CLOSE", dl.ClosePopup);
             return popup;
         }
@@ -61,16 +52,7 @@ namespace Start
             control.module = ul.modulePopup;
             control.colorDis = Color.gray;
             CreateRowsUpload rows = popup.Add<CreateRowsUpload>();
-            rows.alertMessage = Ui.Label(p, "Alert", "", "CCC_PLEASE_SIGNIN").gameObject;
-            rows._scrollViewContentsTable = Ui.Obj("Table", p);
-            rows._scrollViewContentsTable.Add<UITable>();
-            UILabel name;
-            UILabel[] types;
-            GameObject row = Row(out name, out types);
-            ContentForUpload content = row.Add<ContentForUpload>();
-            content.nameLabel = name;
-            content.typeLabels = types;
-            rows._prefContent = Player.Prefab(row);
+            rows._prefContent = Rows<ContentForUpload>(p, out rows.alertMessage, out rows._scrollViewContentsTable, (c, name, types) => { c.nameLabel = name; c.typeLabels = types; });
             Ui.Button(p, "Close", "CCC_CLOSE", ul.ClosePopup);
             return popup;
         }
@@ -154,17 +136,22 @@ namespace Start
         }
 
         /// <summary>A clickable row (UIEventTrigger): its name label and the eight per-type count labels.</summary>
-        static GameObject Row(out UILabel name, out UILabel[] types)
+        /// <summary>A list's sign-in alert, its table, and its row prefab: a name and eight counts, handed to the row's script.</summary>
+        static GameObject Rows<T>(Transform p, out GameObject alert, out GameObject table, System.Action<T, UILabel, UILabel[]> wire) where T : MonoBehaviour
         {
+            alert = Ui.Label(p, "Alert", "", "CCC_PLEASE_SIGNIN").gameObject;
+            table = Ui.Obj("Table", p);
+            table.Add<UITable>();
             GameObject row = Ui.Obj("Row", null);
             row.Add<UISprite>().height = 40;
             row.Add<BoxCollider>();
             row.Add<UIEventTrigger>();
-            name = Ui.Label(row.transform, "Name");
+            UILabel name = Ui.Label(row.transform, "Name");
             Transform counts = AddSubjectScene.Counts(row.transform).transform;
-            types = new UILabel[counts.childCount];
+            UILabel[] types = new UILabel[counts.childCount];
             for (int i = 0; i < types.Length; i++) types[i] = counts.GetChild(i).GetComponent<UILabel>();
-            return row;
+            wire(row.Add<T>(), name, types);
+            return Player.Prefab(row);
         }
     }
 }
