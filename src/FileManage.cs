@@ -410,10 +410,10 @@ public class FileManage : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// fileSoundPath must be set. Path.GetExtension(null) returns null, and ToLower would then
-	/// throw.
+	/// Plays this group's own sound: fileSoundPath is first set to its SoundLoader's path.
 	/// </summary>
 	public void PlayAudioAfterLoad(){
+		fileSoundPath = transform.GetChild(1).GetComponent<SoundLoader>().path;
 
 		//change UI
 		groupSoundControl.transform.Find("playSound").gameObject.SetActive(false);

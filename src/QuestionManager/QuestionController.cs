@@ -162,9 +162,9 @@ namespace QuestionManager
 				
 				int count = (FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList).Count;
 
-				if( current > count )
+				if( current >= count )
 				{
-					current = count;
+					current = count - 1;
 				}
 
 				// Moves the selection back onto the new last question when the deleted one was

@@ -109,7 +109,12 @@ public class UI2DSprite : UIWidget
     {
         if (sprite2D != null) { width = (int)sprite2D.rect.width; height = (int)sprite2D.rect.height; }
     }
-    internal protected override string Describe() { return sprite2D == null ? null : "[picture " + (int)sprite2D.rect.width + "x" + (int)sprite2D.rect.height + " shown " + width + "x" + height + "]"; }
+    /// <summary>The picture's size and, when not white, its colour (the scripts colour buttons to show a state).</summary>
+    internal protected override string Describe()
+    {
+        string tint = color == Color.white ? "" : "(colour " + color + ")";
+        return ((sprite2D == null ? "" : "[picture " + (int)sprite2D.rect.width + "x" + (int)sprite2D.rect.height + " shown " + width + "x" + height + "] ") + tint).Trim();
+    }
 }
 
 public class UIInput : MonoBehaviour, ITypeable
