@@ -191,12 +191,12 @@ namespace UnityEngine
     {
         internal protected override string Describe() { return enabled ? null : "(collider off)"; }
     }
-    public class BoxCollider : Collider { public Vector3 size = Vector3.one; public Vector3 center; }
+    public class BoxCollider : Collider { }
     public class Collider2D : Behaviour
     {
         internal protected override string Describe() { return enabled ? null : "(collider off)"; }
     }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+    public class BoxCollider2D : Collider2D { }
     public struct RaycastHit2D
     {
         public Collider2D collider;

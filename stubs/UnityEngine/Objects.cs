@@ -70,7 +70,6 @@ namespace UnityEngine
             components.Add(transform);
             Player.Created(this);
         }
-        public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
@@ -82,7 +81,6 @@ namespace UnityEngine
                 return !transform.root.gameObject.isAsset;
             }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value)
         {
             if (value == activeSelfValue) return;
@@ -90,7 +88,6 @@ namespace UnityEngine
             activeSelfValue = value;
             if (was != activeInHierarchy) Player.ActiveChanged(this, !was);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -103,7 +100,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -149,14 +145,9 @@ namespace UnityEngine
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
         }
         public void SendMessageUpwards(string method, SendMessageOptions options) { SendMessageUpwards(method, null, options); }
-        public void BroadcastMessage(string method, object arg = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in GetComponentsInChildren<Transform>()) Player.Deliver(t.gameObject, method, arg);
-        }
 
         public static GameObject Find(string path) { return Player.FindPath(path); }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Player.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -171,7 +162,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-        public Component GetComponent(string t) { return gameObject.GetComponent(t); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool inactive) { return gameObject.GetComponentInChildren<T>(inactive); }
@@ -185,8 +175,6 @@ namespace UnityEngine
         public void SendMessage(string m, object a, SendMessageOptions o) { gameObject.SendMessage(m, a, o); }
         public void SendMessageUpwards(string m, object a = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { gameObject.SendMessageUpwards(m, a, o); }
         public void SendMessageUpwards(string m, SendMessageOptions o) { gameObject.SendMessageUpwards(m, o); }
-        public void BroadcastMessage(string m, object a = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(m, a, o); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         // What the console's `show` prints for this component; empty when nothing is seen.
         internal protected virtual string Describe() { return null; }
     }
@@ -217,11 +205,9 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine c) { Player.StopCoroutines(this, c); }
         public void StopCoroutine(string method) { Player.StopCoroutines(this, null, method); }
         public void StopAllCoroutines() { Player.StopCoroutines(this, null); }
-        public void Invoke(string method, float time) { Player.Invoke(this, method, time, -1); }
-        public void InvokeRepeating(string method, float time, float rate) { Player.Invoke(this, method, time, rate); }
+        public void Invoke(string method, float time) { Player.Invoke(this, method, time); }
         public void CancelInvoke() { Player.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { Player.CancelInvoke(this, method); }
-        public bool IsInvoking(string method) { return Player.IsInvoking(this, method); }
     }
 
     public class Transform : Component, IEnumerable
@@ -246,8 +232,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parent != null) t = t.parent; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
-        public void SetAsLastSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Add(this); } }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -258,10 +242,7 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parent) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
 
         public Vector3 lossyScale { get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); } }
         public Vector3 position
@@ -272,7 +253,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return parent == null ? localEulerAngles : parent.eulerAngles + localEulerAngles; } set { localEulerAngles = parent == null ? value : value - parent.eulerAngles; } }
         public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-        public void Translate(Vector3 v) { localPosition += v; }
     }
 
     public class Coroutine : YieldInstruction
@@ -286,7 +266,6 @@ namespace UnityEngine
     }
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
     public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float s) { seconds = s; } }
 
@@ -294,12 +273,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }
 
 namespace UnityEngine.UI

@@ -12,7 +12,7 @@ namespace UnityEngine
     public static partial class Player
     {
         class Scene { public string name; public Action build; }
-        class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
+        class Invocation { public MonoBehaviour owner; public string method; public float at; }
         class BehaviourState { public bool awake, enabledCalled, started; }
 
         static readonly Dictionary<int, Scene> scenes = new Dictionary<int, Scene>();
@@ -311,12 +311,11 @@ namespace UnityEngine
         /// <summary>True while a web request that a coroutine or the scripts wait on is not done.</summary>
         public static bool WebPending { get { return WWW.open > 0; } }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float delay, float rate)
+        internal static void Invoke(MonoBehaviour owner, string method, float delay)
         {
-            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + delay, rate = rate });
+            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + delay });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method) { invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invocations.Any(i => i.owner == owner && i.method == method); }
 
         static void RunInvokes()
         {
@@ -324,7 +323,7 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invocations.Remove(i); continue; }
                 if (Time.time < i.at) continue;
-                if (i.rate < 0) invocations.Remove(i); else i.at += Math.Max(i.rate, 0.001f);
+                invocations.Remove(i);
                 MethodInfo m = FindMethod(i.owner.GetType(), i.method, null);
                 if (m != null) Invoke(i.owner, m, null);
                 else Output.WriteLine("error: Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
