@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, WindowsEditor, OSXPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, WindowsEditor }
 
     public static class Application
     {
@@ -36,7 +36,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        class Store { public Dictionary<string, int> ints = new Dictionary<string, int>(); public Dictionary<string, float> floats = new Dictionary<string, float>(); public Dictionary<string, string> strings = new Dictionary<string, string>(); }
+        class Store { public Dictionary<string, int> ints = new Dictionary<string, int>(); public Dictionary<string, string> strings = new Dictionary<string, string>(); }
         static Store store = new Store();
         static string file;
 
@@ -47,14 +47,11 @@ namespace UnityEngine
         }
         static Store S { get { if (file == null) Application.SetDataPath(null); return store; } }
         public static void Save() { if (file != null) File.WriteAllText(file, JsonConvert.SerializeObject(store, Formatting.Indented)); }
-        public static bool HasKey(string k) { return S.ints.ContainsKey(k) || S.floats.ContainsKey(k) || S.strings.ContainsKey(k); }
-        public static void DeleteKey(string k) { S.ints.Remove(k); S.floats.Remove(k); S.strings.Remove(k); }
-        public static void DeleteAll() { store = new Store(); }
+        public static bool HasKey(string k) { return S.ints.ContainsKey(k) || S.strings.ContainsKey(k); }
+        public static void DeleteKey(string k) { S.ints.Remove(k); S.strings.Remove(k); }
         public static int GetInt(string k, int d = 0) { return S.ints.TryGetValue(k, out int v) ? v : d; }
-        public static float GetFloat(string k, float d = 0) { return S.floats.TryGetValue(k, out float v) ? v : d; }
         public static string GetString(string k, string d = "") { return S.strings.TryGetValue(k, out string v) ? v : d; }
         public static void SetInt(string k, int v) { DeleteKey(k); S.ints[k] = v; }
-        public static void SetFloat(string k, float v) { DeleteKey(k); S.floats[k] = v; }
         public static void SetString(string k, string v) { DeleteKey(k); S.strings[k] = v ?? string.Empty; }
     }
 
@@ -105,7 +102,6 @@ namespace UnityEngine
         public static void Log(object message) { Player.Output.WriteLine("log: " + message); }
         public static void LogWarning(object message) { Player.Output.WriteLine("log: warning: " + message); }
         public static void LogError(object message) { Player.Output.WriteLine("error: " + message); }
-        public static void LogException(Exception e) { Player.Output.WriteLine("error: " + e); }
     }
 
     public static class Input
@@ -128,7 +124,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get { return Player.loadedLevelName; } }
-        public int buildIndex { get { return Player.loadedLevel; } }
     }
 
     public static class SceneManager

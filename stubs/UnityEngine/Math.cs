@@ -39,7 +39,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         internal Vector3 euler;
-        public static Quaternion identity { get { return new Quaternion(); } }
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { euler = new Vector3(x, y, z) }; }
         public static Quaternion Euler(Vector3 v) { return new Quaternion { euler = v }; }
         public Vector3 eulerAngles { get { return euler; } set { euler = value; } }

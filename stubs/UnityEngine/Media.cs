@@ -128,26 +128,19 @@ namespace UnityEngine
 
     public static class Microphone
     {
-        static float startedAt = -1;
-        static int rate;
         public static string[] devices { get { return new[] { "Microphone" }; } }
         /// <summary>Records silence: a clip of the asked length and rate.</summary>
         public static AudioClip Start(string device, bool loop, int lengthSec, int frequency)
         {
-            startedAt = Time.unscaledTime;
-            rate = frequency;
             return AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
         }
-        public static void End(string device) { startedAt = -1; }
-        public static bool IsRecording(string device) { return startedAt >= 0; }
-        public static int GetPosition(string device) { return startedAt < 0 ? 0 : (int)((Time.unscaledTime - startedAt) * rate); }
+        public static void End(string device) { }
         public static void GetDeviceCaps(string device, out int minFreq, out int maxFreq) { minFreq = 0; maxFreq = 0; }
     }
 
     public struct WebCamDevice
     {
         public string name { get { return "Camera"; } }
-        public bool isFrontFacing { get { return false; } }
     }
 
     /// <summary>One camera whose frames are blank.</summary>

@@ -269,7 +269,7 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waiting = y;
-                co.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : y is WaitForSecondsRealtime r ? Time.realtimeSinceStartup + r.seconds : 0;
+                co.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : 0;
                 co.yieldFrame = frameCount;
                 co.yieldEnd = endOfFrame;
                 return;
@@ -283,7 +283,6 @@ namespace UnityEngine
             {
                 case WaitForEndOfFrame _: return endOfFrame && (co.yieldFrame < frameCount || !co.yieldEnd);
                 case WaitForSeconds _: return !endOfFrame && Time.time >= co.resumeAt;
-                case WaitForSecondsRealtime _: return !endOfFrame && Time.realtimeSinceStartup >= co.resumeAt;
                 case WWW www: return !endOfFrame && www.isDone;
                 case Coroutine c: return !endOfFrame && c.done;
                 default: return !endOfFrame && co.yieldFrame < frameCount;

@@ -87,7 +87,6 @@ namespace UnityEngine
         public AudioClip GetAudioClip(bool threeD) { return AudioClip.FromWav(bytes, Path.GetFileNameWithoutExtension(url)); }
         public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD); }
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type) { return GetAudioClip(threeD); }
-        public AudioClip audioClip { get { return GetAudioClip(false); } }
         public void Dispose() { }
     }
 
