@@ -36,9 +36,6 @@ public class EventDelegate : EventDelegateBase
     }
 
     public static void Set(List<EventDelegate> list, Callback call) { list.Clear(); list.Add(new EventDelegate(call)); }
-    public static void Set(List<EventDelegate> list, EventDelegate del) { list.Clear(); list.Add(del); }
-    public static void Add(List<EventDelegate> list, Callback call) { list.Add(new EventDelegate(call)); }
-    public static void Add(List<EventDelegate> list, EventDelegate del) { list.Add(del); }
     public static void Execute(List<EventDelegate> list) { foreach (EventDelegate d in list.ToList()) d.Execute(); }
 }
 
@@ -50,9 +47,8 @@ public class UIWidget : MonoBehaviour
     public class AnchorPoint
     {
         public Transform target;
-        public float relative;
         public int absolute;
-        public void Set(Transform t, float rel, float abs) { target = t; relative = rel; absolute = Mathf.RoundToInt(abs); }
+        public void Set(Transform t, float rel, float abs) { target = t; absolute = Mathf.RoundToInt(abs); }
     }
 
     public int width = 100;
@@ -61,8 +57,6 @@ public class UIWidget : MonoBehaviour
     public Color color = Color.white;
     public AnchorPoint topAnchor = new AnchorPoint();
     public AnchorPoint bottomAnchor = new AnchorPoint();
-    public AnchorPoint leftAnchor = new AnchorPoint();
-    public AnchorPoint rightAnchor = new AnchorPoint();
 
     public float alpha { get { return color.a; } set { color.a = value; } }
     public Vector2 localSize { get { return new Vector2(width, height); } }
@@ -97,10 +91,7 @@ public class UILabel : UIWidget
     internal protected override string Describe() { return "\"" + text + "\"" + (alpha < 1 ? " (alpha " + alpha.ToString("0.##") + ")" : ""); }
 }
 
-public class UISprite : UIWidget
-{
-    public string spriteName;
-}
+public class UISprite : UIWidget { }
 
 public class UI2DSprite : UIWidget
 {
@@ -119,12 +110,10 @@ public class UI2DSprite : UIWidget
 
 public class UIInput : MonoBehaviour, ITypeable
 {
-    public static UIInput current;
     public UILabel label;
     public bool isSelected;
     public bool selectAllTextOnFocus = true;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     [SerializeField] string mValue = string.Empty;
 
     /// <summary>Setting the value also sets the label's text and fires onChange when it changes.</summary>
@@ -135,18 +124,15 @@ public class UIInput : MonoBehaviour, ITypeable
         bool changed = v != mValue;
         mValue = v;
         if (label != null) label.text = v;
-        if (changed && notify) { UIInput prev = current; current = this; EventDelegate.Execute(onChange); current = prev; }
+        if (changed && notify) EventDelegate.Execute(onChange);
     }
     public void Type(string text) { isSelected = true; value = text; }
-    public void Submit() { UIInput prev = current; current = this; EventDelegate.Execute(onSubmit); current = prev; }
     internal protected override string Describe() { return "[input \"" + value + "\"]"; }
 }
 
 public class UIToggle : MonoBehaviour
 {
-    public static UIToggle current;
     public int group;
-    public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] bool mValue;
 
@@ -159,9 +145,8 @@ public class UIToggle : MonoBehaviour
             foreach (UIToggle t in UnityEngine.Object.FindObjectsOfType<UIToggle>())
                 if (t != this && t.group == group && t.mValue) t.Set(false, notify);
         mValue = state;
-        if (notify) { UIToggle prev = current; current = this; EventDelegate.Execute(onChange); current = prev; }
+        if (notify) EventDelegate.Execute(onChange);
     }
-    void Awake() { if (startsActive) mValue = true; }
     void OnClick()
     {
         if (mValue && group != 0) return;
@@ -174,7 +159,6 @@ public class UIButton : MonoBehaviour
 {
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public bool isEnabled = true;
     void OnClick() { UIButton prev = current; current = this; EventDelegate.Execute(onClick); current = prev; }
 }
 
@@ -189,7 +173,6 @@ public class UIEventTrigger : MonoBehaviour
 
 public class UIPopupList : MonoBehaviour, ISelectable
 {
-    public static UIPopupList current;
     public List<string> items = new List<string>();
     public List<object> itemData = new List<object>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -209,7 +192,7 @@ public class UIPopupList : MonoBehaviour, ISelectable
     {
         get { int i = items.IndexOf(mSelected); return i >= 0 && i < itemData.Count ? itemData[i] : null; }
     }
-    void Notify() { UIPopupList prev = current; current = this; EventDelegate.Execute(onChange); current = prev; }
+    void Notify() { EventDelegate.Execute(onChange); }
     void Start() { if (items.Count > 0 && string.IsNullOrEmpty(mSelected)) value = items[0]; }
     /// <summary>A person's choice: always notifies.</summary>
     public bool Choose(string item)
