@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +57,22 @@ namespace Tests
         public static void Type(string path, string text) { Assert.True(Player.Type(path, text), path); Player.Settle(); }
         public static void Select(string path, string item) { Assert.True(Player.Select(path, item), path + ": " + item); Player.Settle(); }
         public static string Text(string path) { GameObject g = Player.Find(path); Assert.True(g != null, path); return g.GetComponent<UILabel>().text; }
+        /// <summary>Runs SQL on a database file, with $p0, $p1... as the values, and returns its rows.</summary>
+        public static List<object[]> Sql(string db, string sql, params object[] values)
+        {
+            List<object[]> rows = new List<object[]>();
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
+            using (SqliteCommand cmd = c.CreateCommand())
+            {
+                c.Open();
+                cmd.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("$p" + i, values[i]);
+                using (SqliteDataReader r = cmd.ExecuteReader())
+                    while (r.Read()) { object[] row = new object[r.FieldCount]; r.GetValues(row); rows.Add(row); }
+            }
+            return rows;
+        }
+
         public static string Word(string key) { return PlayerPrefs.GetString(key).SetThai(); }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Microsoft.Data.Sqlite;
 using NAudio.Wave;
 using UnityEngine;
 using Xunit;
@@ -38,27 +37,14 @@ namespace Tests
                 QAController.dbManager.workingName = "contents/contents.db";
                 QAController.SaveContents("Quiz", 1, 1, "0");
                 QAController.dbManager.Close();
-                if (seed != null) Sql(data + "/contents/1/qa.db", seed);
+                if (seed != null) Game.Sql(data + "/contents/1/qa.db", seed);
                 PlayerPrefs.SetInt("cfid", 1);
             });
             Player.Output = output = new StringWriter();
             Game.Load(4);
         }
 
-        static object[][] Sql(string db, string sql)
-        {
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
-            using (SqliteCommand cmd = c.CreateCommand())
-            {
-                c.Open();
-                cmd.CommandText = sql;
-                List<object[]> rows = new List<object[]>();
-                using (SqliteDataReader r = cmd.ExecuteReader())
-                    while (r.Read()) rows.Add(Enumerable.Range(0, r.FieldCount).Select(r.GetValue).ToArray());
-                return rows.ToArray();
-            }
-        }
-        static string Rows(string sql) { return string.Join("; ", Sql(Db, sql).Select(r => string.Join(",", r))); }
+        static string Rows(string sql) { return string.Join("; ", Game.Sql(Db, sql).Select(r => string.Join(",", r))); }
 
         static void Tab(int type) { Game.Click(E + "menuGroup/Menu " + type); }
         static void Pick(string button, string file) { Game.Click(button); Assert.True(Player.DialogOpen); Player.AnswerDialog(file); Player.Run(0.3f); }

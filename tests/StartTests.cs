@@ -1,5 +1,4 @@
 using System.IO;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -17,41 +16,28 @@ namespace Tests
             Assert.True(Player.Find("UI Root/LoginPage") != null);
         }
 
-        static void Exec(SqliteConnection c, string sql) { using (SqliteCommand cmd = c.CreateCommand()) { cmd.CommandText = sql; cmd.ExecuteNonQuery(); } }
-        static long Scalar(string db, string sql)
-        {
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
-            {
-                c.Open();
-                using (SqliteCommand cmd = c.CreateCommand()) { cmd.CommandText = sql; return (long)cmd.ExecuteScalar(); }
-            }
-        }
-
         [Fact]
         public void LegacyQaDatabaseIsMovedIntoOneDatabasePerContent()
         {
             Game.ToLogin(data =>
             {
                 Directory.CreateDirectory(data + "/contents");
-                using (SqliteConnection c = new SqliteConnection("Data Source=" + data + "/contents/qa.db;Pooling=False"))
-                {
-                    c.Open();
-                    Exec(c, "CREATE TABLE contents(id INTEGER, objid INTEGER, name TEXT, isshared TEXT, ownerid INTEGER, sort INTEGER, revision INTEGER)");
-                    Exec(c, "CREATE TABLE question(id INTEGER, qfid INTEGER, cid INTEGER, question TEXT, sort INTEGER, imgid INTEGER, soundid INTEGER, revision INTEGER)");
-                    Exec(c, "CREATE TABLE choice(id INTEGER, qid INTEGER, choice TEXT, imgid INTEGER, soundid INTEGER, revision INTEGER)");
-                    Exec(c, "CREATE TABLE files(id INTEGER, filetype TEXT, filename TEXT, revision INTEGER)");
-                    Exec(c, "INSERT INTO contents VALUES (4, 2, 'Fractions', 'true', 1, 1, 0), (9, 2, 'Tom''s words', 'true', 1, 2, 0)");
-                    Exec(c, "INSERT INTO question VALUES (1, 1, 4, 'Half of 8?', 1, 1, 0, 0), (2, 4, 9, 'Spell cat', 1, 0, 0, 0)");
-                    Exec(c, "INSERT INTO choice VALUES (1, 1, '4', 0, 2, 0), (2, 1, '2', 0, 0, 0), (3, 2, 'cat', 0, 0, 0)");
-                    Exec(c, "INSERT INTO files VALUES (1, 'image', 'image.png', 0), (2, 'sound', 'sound.wav', 0)");
-                }
+                string c = data + "/contents/qa.db";
+                Game.Sql(c, "CREATE TABLE contents(id INTEGER, objid INTEGER, name TEXT, isshared TEXT, ownerid INTEGER, sort INTEGER, revision INTEGER)");
+                Game.Sql(c, "CREATE TABLE question(id INTEGER, qfid INTEGER, cid INTEGER, question TEXT, sort INTEGER, imgid INTEGER, soundid INTEGER, revision INTEGER)");
+                Game.Sql(c, "CREATE TABLE choice(id INTEGER, qid INTEGER, choice TEXT, imgid INTEGER, soundid INTEGER, revision INTEGER)");
+                Game.Sql(c, "CREATE TABLE files(id INTEGER, filetype TEXT, filename TEXT, revision INTEGER)");
+                Game.Sql(c, "INSERT INTO contents VALUES (4, 2, 'Fractions', 'true', 1, 1, 0), (9, 2, 'Tom''s words', 'true', 1, 2, 0)");
+                Game.Sql(c, "INSERT INTO question VALUES (1, 1, 4, 'Half of 8?', 1, 1, 0, 0), (2, 4, 9, 'Spell cat', 1, 0, 0, 0)");
+                Game.Sql(c, "INSERT INTO choice VALUES (1, 1, '4', 0, 2, 0), (2, 1, '2', 0, 0, 0), (3, 2, 'cat', 0, 0, 0)");
+                Game.Sql(c, "INSERT INTO files VALUES (1, 'image', 'image.png', 0), (2, 'sound', 'sound.wav', 0)");
             });
             Assert.False(File.Exists(Game.Data + "/contents/qa.db"));
-            Assert.Equal(2, Scalar(Game.Data + "/contents/contents.db", "SELECT COUNT(*) FROM contents WHERE id IN (4, 9)"));
-            Assert.Equal(1, Scalar(Game.Data + "/contents/4/qa.db", "SELECT COUNT(*) FROM question WHERE question = 'Half of 8?'"));
-            Assert.Equal(2, Scalar(Game.Data + "/contents/4/qa.db", "SELECT COUNT(*) FROM choice"));
-            Assert.Equal(2, Scalar(Game.Data + "/contents/4/qa.db", "SELECT COUNT(*) FROM files"));
-            Assert.Equal(1, Scalar(Game.Data + "/contents/9/qa.db", "SELECT COUNT(*) FROM choice WHERE choice = 'cat'"));
+            Assert.Equal(2L, Game.Sql(Game.Data + "/contents/contents.db", "SELECT COUNT(*) FROM contents WHERE id IN (4, 9)")[0][0]);
+            Assert.Equal(1L, Game.Sql(Game.Data + "/contents/4/qa.db", "SELECT COUNT(*) FROM question WHERE question = 'Half of 8?'")[0][0]);
+            Assert.Equal(2L, Game.Sql(Game.Data + "/contents/4/qa.db", "SELECT COUNT(*) FROM choice")[0][0]);
+            Assert.Equal(2L, Game.Sql(Game.Data + "/contents/4/qa.db", "SELECT COUNT(*) FROM files")[0][0]);
+            Assert.Equal(1L, Game.Sql(Game.Data + "/contents/9/qa.db", "SELECT COUNT(*) FROM choice WHERE choice = 'cat'")[0][0]);
         }
 
         [Fact]

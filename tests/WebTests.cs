@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -42,27 +41,10 @@ namespace Tests
             Game.Click("UI Root/FileManage/MENU/Add");
             Game.Type("UI Root/FileManage/InputBox/Input", name);
             Game.Click("UI Root/FileManage/InputBox/Create");
-            int cid = (int)(long)Query(Game.Data + "/contents/contents.db", "SELECT id FROM contents WHERE name = $p0", name)[0][0];
+            int cid = (int)(long)Game.Sql(Game.Data + "/contents/contents.db", "SELECT id FROM contents WHERE name = $p0", name)[0][0];
             for (int i = 0; i < formats.Length; i++)
-                Query(Game.Data + "/contents/" + cid + "/qa.db", "INSERT INTO question VALUES (NULL, $p0, $p1, $p2, $p3, 0, 0, 0, 1, '', 1)", formats[i], cid, name + " q" + i, i + 1);
+                Game.Sql(Game.Data + "/contents/" + cid + "/qa.db", "INSERT INTO question VALUES (NULL, $p0, $p1, $p2, $p3, 0, 0, 0, 1, '', 1)", formats[i], cid, name + " q" + i, i + 1);
             return cid;
-        }
-
-        static List<object[]> Query(string db, string sql, params object[] values)
-        {
-            List<object[]> rows = new List<object[]>();
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + db + ";Pooling=False"))
-            {
-                c.Open();
-                using (SqliteCommand cmd = c.CreateCommand())
-                {
-                    cmd.CommandText = sql;
-                    for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("$p" + i, values[i]);
-                    using (SqliteDataReader r = cmd.ExecuteReader())
-                        while (r.Read()) { object[] row = new object[r.FieldCount]; r.GetValues(row); rows.Add(row); }
-                }
-            }
-            return rows;
         }
 
         /// <summary>The console path of the row of a popup's table that shows this name, or null.</summary>
@@ -261,8 +243,8 @@ namespace Tests
             Game.Select(Down + "Module", "Fractions");
             Game.Click(Row(Down, name));
             Assert.Equal(0, Peak(Down + "SlideSave"));
-            int cid = (int)(long)Query(Game.Data + "/contents/contents.db", "SELECT id FROM contents WHERE name = $p0", name)[0][0];
-            List<object[]> questions = Query(Game.Data + "/contents/" + cid + "/qa.db", "SELECT qfid, cid, question FROM question ORDER BY id");
+            int cid = (int)(long)Game.Sql(Game.Data + "/contents/contents.db", "SELECT id FROM contents WHERE name = $p0", name)[0][0];
+            List<object[]> questions = Game.Sql(Game.Data + "/contents/" + cid + "/qa.db", "SELECT qfid, cid, question FROM question ORDER BY id");
             Assert.Equal(new long[] { 1, 3, 6, 6 }, questions.Select(q => (long)q[0]));
             Assert.All(questions, q => Assert.Equal((long)cid, q[1]));
             Assert.Equal(name + " q0", questions[0][2]);
