@@ -40,7 +40,7 @@ public class CopyFileInitial : MonoBehaviour {
 
 			if (bytes != null) {
 				try {
-					using (var fs = new FileStream (dbpath, FileMode.Create, FileAccess.Write)) {
+					using (var fs = new FileStream (destPath, FileMode.Create, FileAccess.Write)) {
 
 						fs.Write (bytes, 0, bytes.Length);
 						log += "\nCopy database from streaminAssets to persistentDataPath: " + dbpath;
@@ -56,7 +56,7 @@ public class CopyFileInitial : MonoBehaviour {
 			// there (true).
 			isCompleted = true;
             isExisted = false;   
-			File.Copy(dbpath, destPath);
+			File.Copy(Application.streamingAssetsPath + "/" + dbfilename, destPath, true);
 		} else { //Already copied
 			isCompleted = true;
             isExisted = true;

@@ -22,6 +22,8 @@ public class Encryption
 		FileStream _fileZip = new FileStream(destPath, FileMode.Create, FileAccess.Write);
 		_fileZip.Write (_plain, 0, _plain.Length);
 		_fileZip.Close();
+
+		File.Delete(srcPath + ".zip");
 	}
 
     public static void EncryptFile(string srcPath, string destPath = "", string password = "PASSWORD_PLACEHOLDER")

@@ -14,6 +14,12 @@ public class LocalizeController : MonoBehaviour
 		InitialLocalize(localDB);
 	}
 
+	void OnDestroy ()
+	{
+		if(sqlDBLocal != null)
+			sqlDBLocal.Close();
+	}
+
 	public void InitialLocalize(string localDB)
 	{
 		sqlDBLocal = new SQLiteDB();

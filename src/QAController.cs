@@ -72,10 +72,13 @@ public class QAController : MonoBehaviour   {
     }
 
 	public void Initial(string dbf) {
-		// Closes the previous DBController before replacing it, so switching databases does not
-		// leave the old handle open.
+		// Closes the previous DBController and question database before replacing them, so
+		// switching databases does not leave the old handles open.
 		if(db != null) {
 			db.CloseDB();
+		}
+		if(sqlDBQA != null) {
+			sqlDBQA.Close();
 		}
         dbf = Application.persistentDataPath + "/contents/" + dbf;
 
@@ -198,10 +201,10 @@ public class QAController : MonoBehaviour   {
 
 	public static int GetQid(int sort, int formatQuestion) {
         var b = false;
-        // b reports whether a row was found. The id is read without checking it.
+        // b reports whether a row was found; 0 means none.
         QID qequestion = dbManager.QueryFirstRecord<QID>(out b,"SELECT id FROM question WHERE question.sort = '" + sort + "' AND question.qfid = '" + formatQuestion + "' AND question.cid = '" + fileID + "'");
 
-        return qequestion.id;
+        return b ? qequestion.id : 0;
     }
 
 	public int GetChoiceid(int qid) {
@@ -333,6 +336,7 @@ public class QAController : MonoBehaviour   {
 					print ("Name: " + qr.GetString ("name"));
 				}
 			}
+			qrx.Release();
 		}
 		return pr;
 	}
@@ -347,7 +351,7 @@ public class QAController : MonoBehaviour   {
     }
 
 	public static int GetQuestionByContent(int cid, string format) {
-		string sql = "SELECT * FROM question, question_format WHERE question.cid = '" + cid + "' AND question.qfid = question_format.id AND question_format.format = '" + Quote(format) + "'";
+		string sql = "SELECT COUNT(question.id) AS count FROM question, question_format WHERE question.cid = '" + cid + "' AND question.qfid = question_format.id AND question_format.format = '" + Quote(format) + "'";
         qr = new SQLiteQuery(sqlDBQA, sql);
         if (qr.Step()) {
             int countContent = qr.GetInteger("count");
@@ -761,9 +765,8 @@ public class QAController : MonoBehaviour   {
 
 	public void DeleteDirectoryIfEmpty(string path) {
         path = Application.persistentDataPath + "/contents/" + path;
-		// Only top-level files are counted. Any subfolders, with whatever they contain, are
-		// removed together with the folder.
-		if(Directory.Exists(path) && Directory.GetFiles(path).Length == 0) {
+		// Only a folder with no files and no subfolders is removed.
+		if(Directory.Exists(path) && Directory.GetFileSystemEntries(path).Length == 0) {
 			Directory.Delete(path,true);	
 		}
 	}

@@ -85,12 +85,12 @@ public class StartDB : MonoBehaviour
 				while ((freeReaderQA).Read()) {
 					
 					
-					// A referenced file row is copied using the image id if it is non-zero,
-					// otherwise the sound id.
+					// The referenced file rows are copied: those of the image id and the sound id
+					// when the image id is non-zero, otherwise that of the sound id.
 					if(freeReaderQA.GetInt32(5) != 0 || freeReaderQA.GetInt32(6) != 0) {
 					
 						if(freeReaderQA.GetInt32(5) != 0) {
-							freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQA.GetInt32(5)+"'";
+							freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQA.GetInt32(5)+"' OR id = '"+freeReaderQA.GetInt32(6)+"'";
 						}
 						else if(freeReaderQA.GetInt32(6) != 0) {
 							freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQA.GetInt32(6)+"'";
@@ -118,7 +118,7 @@ public class StartDB : MonoBehaviour
 						if(freeReaderQAC.GetInt32(3) != 0 || freeReaderQAC.GetInt32(4) != 0) {
 							if(freeReaderQAC.GetInt32(3) != 0) {
 								freeCmdQAC = freeConn.CreateCommand();
-								freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQAC.GetInt32(3)+"'";
+								freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQAC.GetInt32(3)+"' OR id = '"+freeReaderQAC.GetInt32(4)+"'";
 							}
 							else if(freeReaderQAC.GetInt32(4) != 0) {
 								freeCmdQAC = freeConn.CreateCommand();
@@ -140,12 +140,13 @@ public class StartDB : MonoBehaviour
 					}
 					
 				}
-				
+				qaConn.Close();
 			}
 			
 			freeConn.Close();
 			paidConn.Close();
-			qaConn.Close();
+			if(qaConn != null)
+				qaConn.Close();
 			File.Delete(pathFreeDB);
 		}
 		

@@ -16,6 +16,7 @@ namespace Tests
             File.WriteAllBytes(Path.Combine(folder, "b.bin"), new byte[] { 0, 1, 2, 250, 251 });
 
             Encryption.EncryptFolder(folder, Game.Data + "/pack.enc", "secret");
+            Assert.False(File.Exists(folder + ".zip"));
             int progress = 0;
             Encryption.Decrypt(ref progress, Game.Data + "/pack.enc", Game.Data + "/out", "secret");
             Assert.Equal("first file", File.ReadAllText(Game.Data + "/out/pack/a.txt"));

@@ -124,6 +124,31 @@ namespace Tests
         }
 
         [Fact]
+        public void QuestionLookupsCountAndMissNothingAndOnlyEmptyFoldersAreRemoved()
+        {
+            Game.Fresh();
+            string db = Game.Data + "/contents/1/qa.db", media = Game.Data + "/contents/1/2/1/image.png";
+            Directory.CreateDirectory(Path.GetDirectoryName(media));
+            File.WriteAllText(media, "picture");
+            File.Copy(Application.streamingAssetsPath + "/qa.db", db);
+            Game.Sql(db, "INSERT INTO question (qfid, cid, question, sort) VALUES (1, 1, 'A', 1), (1, 1, 'B', 2), (2, 1, 'C', 1)");
+            QAController qa = new GameObject().AddComponent<QAController>();
+            qa.DeleteDirectoryIfEmpty("1/2");
+            Assert.True(File.Exists(media));
+
+            QAController.sqlDBQA = new SQLiteDB();
+            QAController.OpenDBQA(db);
+            Assert.Equal(2, QAController.GetQuestionByContent(1, "multiple_choices"));
+            QAController.sqlDBQA.Close();
+            QAController.dbManager = qa.gameObject.AddComponent<SimpleSQL.SimpleSQLManager>();
+            QAController.dbManager.workingName = db;
+            QAController.SetFileID(1);
+            Assert.Equal(2, QAController.GetQid(2, 1));
+            Assert.Equal(0, QAController.GetQid(3, 1));
+            QAController.dbManager.Close();
+        }
+
+        [Fact]
         public void MenuExitEndsTheProgramAndBackGoesToThePreviousScene()
         {
             CurriculumTests.ToFileManage();
