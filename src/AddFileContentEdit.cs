@@ -126,6 +126,7 @@ public class AddFileContentEdit : MonoBehaviour {
 			OpenEdit();
 			
 			markall = false;
+			markTxt.text = "Mark All";
 			editBtn.text = "Save";
 		}
 	}
@@ -190,11 +191,12 @@ public class AddFileContentEdit : MonoBehaviour {
 			OpenExport();
 			
 			markall = false;
+			markTxt.text = "Mark All";
 		}
 	}
 	
 	/// <summary>
-	/// Builds one edit row per file row, copying the label text and the content id. ClearList then
+	/// Builds one edit row per file row, copying the file name and the content id. ClearList then
 	/// queues the originals for destruction, and the new rows are parented afterwards so they are
 	/// not destroyed with them.
 	/// </summary>
@@ -204,7 +206,7 @@ public class AddFileContentEdit : MonoBehaviour {
 			editListItem[i] = Instantiate(itemEdit) as GameObject;
 			for(int j=0;j<content.GetChild(i).childCount;j++) {
 				if(content.GetChild(i).GetChild(j).GetComponent<UILabel>()) {
-					editListItem[i].GetComponent<UIInput>().value = content.GetChild(i).GetChild(j).GetComponent<UILabel>().text;
+					editListItem[i].GetComponent<UIInput>().value = MenuFile.fileName[i];
 					editListItem[i].GetComponent<AddFileContentListItemEdit>().id = content.GetChild(i).GetComponent<FileInteraction>().id;
 				}
 			}
@@ -230,7 +232,7 @@ public class AddFileContentEdit : MonoBehaviour {
 			editListItem[i] = Instantiate(itemEdit) as GameObject;
 			for(int j=0;j<content.GetChild(i).childCount;j++) {
 				if(content.GetChild(i).GetChild(j).GetComponent<UILabel>()) {
-					editListItem[i].GetComponent<UIInput>().value = content.GetChild(i).GetChild(j).GetComponent<UILabel>().text;
+					editListItem[i].GetComponent<UIInput>().value = MenuFile.fileName[i];
 					editListItem[i].GetComponent<BoxCollider>().enabled = false;
 					editListItem[i].GetComponent<UISprite>().enabled = false;
 					editListItem[i].GetComponent<AddFileContentListItemEdit>().id = content.GetChild(i).GetComponent<FileInteraction>().id;

@@ -98,6 +98,7 @@ public class AddSubjectEdit : MonoBehaviour {
             editBtn.color = AddSubjectMenu.current.highlightColor;
 			OpenEdit();
 			markall = false;
+			markTxt.text = "Mark All";
 			editBtn.text = "Save"; 
 		} 
 	}

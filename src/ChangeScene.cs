@@ -25,7 +25,7 @@ public class ChangeScene : MonoBehaviour {
 	
 	void Moved (TouchEvent touch)
 	{
-		if(touch.hit2D.collider.name != transform.name)
+		if(touch.hit2D.collider == null || touch.hit2D.collider.name != transform.name)
 		{
 			iTween.ScaleTo(gameObject,Vector3.one,1);
 		}

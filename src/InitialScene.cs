@@ -39,9 +39,8 @@ public class InitialScene : MonoBehaviour {
 
 	void FadeSpin () {
 		iTween.CameraFadeAdd(); 
-		// This rotation passes no ignoretimescale, and only the fade's completion calls
-		// StartScene.
-		iTween.RotateFrom ( gameObject, new Vector3(0,0,180), 0.9f);
+		// Only the fade's completion calls StartScene.
+		iTween.RotateFrom ( gameObject, iTween.Hash("rotation", new Vector3(0,0,180), "time", 0.9f, "ignoretimescale", true));
 		iTween.CameraFadeFrom( iTween.Hash( "amount",0.5f, "time", fadeInSpeed, "oncompletetarget", gameObject, "oncomplete", "StartScene","ignoretimescale",true));
 	}
 

@@ -94,7 +94,7 @@ public class MenuFile : MonoBehaviour {
 	
 	/// <summary>
 	/// qaFormat and qaID are filled first, because each file's counts are taken per format in that
-	/// order. AllQaNum[i] belongs to fileName[i]. If a file's qa.db is missing, its list is empty.
+	/// order. AllQaNum[i] belongs to fileName[i]. If a file's qa.db is missing, its counts are 0.
 	/// </summary>
 	public void LoadData() {
 		objid = PlayerPrefs.GetInt("objective");
@@ -140,6 +140,11 @@ public class MenuFile : MonoBehaviour {
 					qaNumber.Add(tmpCount);
 					manager.Close();
 				}
+			}
+			else
+			{
+				for(int i=0;i<qaID.Count;i++)
+					qaNumber.Add(0);
 			}
 			AllQaNum.Add(qaNumber);
 		}

@@ -24,7 +24,7 @@ public class SetString : MonoBehaviour {
 				if((int)arrCh[i] == 3656) // ตรวจสอบ สเลอ (mai-ek)
 				{
 
-					if((int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
+					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
 						arrCh[i] = (char)((int)63242) ;
 					} 
@@ -33,7 +33,7 @@ public class SetString : MonoBehaviour {
 				else if ((int)arrCh[i] == 3657) // ตรวจสอบ ทุฑโท (mai-tho)
 				{
 
-					if((int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
+					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
 						arrCh[i] = (char)((int)63243) ;
 					} 
@@ -42,7 +42,7 @@ public class SetString : MonoBehaviour {
 				else if ((int)arrCh[i] == 3658) // ตรวจสอบ ตรี  (mai-tri)
 				{
 
-					if((int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
+					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
 						arrCh[i] = (char)((int)63244) ;
 					} 
@@ -51,7 +51,7 @@ public class SetString : MonoBehaviour {
 				else if ((int)arrCh[i] == 3659) // ตรวจสอบ จัดวา่ (mai-chattawa)
 				{
 
-					if((int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
+					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
 						arrCh[i] = (char)((int)63245) ;
 					} 
@@ -59,7 +59,7 @@ public class SetString : MonoBehaviour {
 				} 
 				else if ((int)arrCh[i] == 3660) // ตรวจสอบ ไม้ไต่คู (mai-ha-tu-kun)
 				{
-						if((int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
+						if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 						{
 							arrCh[i] = (char)((int)63246) ;
 						}

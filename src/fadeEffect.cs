@@ -9,7 +9,7 @@ public class fadeEffect : MonoBehaviour {
 		// ranCount is still zero here, so the first fade uses zero time; later legs use the random
 		// duration.
 		showFade ();
-		ranCount = Random.Range (0.5f, 1.5f);
+		ranCount = Random.Range (ranTime1, ranTime2);
 	}
 	
 	void showFade() {

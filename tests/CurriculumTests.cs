@@ -70,6 +70,18 @@ namespace Tests
         }
 
         [Fact]
+        public void FileNamesWithAToneMarkFirstOrOver25LettersAreListedAndKeptThroughEdit()
+        {
+            ToFileManage();
+            AddFile("\u0E48Lesson");
+            AddFile("A very long lesson name for counting");
+            Assert.Equal(new[] { "\uF70ALesson", "A very long lesson nam..." }, Player.Find(Files + "Content").GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).ToArray());
+            Game.Click(Files + "MENU/Edit");
+            Game.Click(Files + "MENU/Edit");
+            Assert.Equal(new object[] { "\u0E48Lesson", "A very long lesson name for counting" }, Game.Sql(Game.Data + "/contents/contents.db", "SELECT name FROM contents ORDER BY id").Select(r => r[0]));
+        }
+
+        [Fact]
         public void BackGoesOnlyToAnEarlierLevel()
         {
             Game.ToLogin();

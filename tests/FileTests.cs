@@ -56,6 +56,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AFileWithoutItsQuestionDatabaseIsListedWithZeroCounts()
+        {
+            CurriculumTests.ToFileManage();
+            AddFile("One");
+            File.Delete(Game.Data + "/contents/" + Player.Find(Files + "Content/File 1").GetComponent<FileInteraction>().id + "/qa.db");
+            AddFile("Two");
+            Assert.Equal(new[] { "One", "Two" }, Names());
+            Assert.Equal("0", Game.Text(Files + "Content/File 1/Counts/Type8"));
+            Game.Click(Files + "MENU/btnExport");
+            Assert.NotNull(Player.Find(Files + "Content/ItemEdit#2"));
+        }
+
+        [Fact]
         public void ExportWritesOneZipPerMarkedFileAndTheNames()
         {
             CurriculumTests.ToFileManage();
