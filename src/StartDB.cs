@@ -90,7 +90,8 @@ public class StartDB : MonoBehaviour
 					if(freeReaderQA.GetInt32(5) != 0 || freeReaderQA.GetInt32(6) != 0) {
 					
 						if(freeReaderQA.GetInt32(5) != 0) {
-							freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQA.GetInt32(5)+"' OR id = '"+freeReaderQA.GetInt32(6)+"'";
+							freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQA.GetInt32(5)+"' OR id = $sound";
+							BindSound(freeCmdQAr, freeReaderQA.GetInt32(6));
 						}
 						else if(freeReaderQA.GetInt32(6) != 0) {
 							freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQA.GetInt32(6)+"'";
@@ -118,7 +119,8 @@ public class StartDB : MonoBehaviour
 						if(freeReaderQAC.GetInt32(3) != 0 || freeReaderQAC.GetInt32(4) != 0) {
 							if(freeReaderQAC.GetInt32(3) != 0) {
 								freeCmdQAC = freeConn.CreateCommand();
-								freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQAC.GetInt32(3)+"' OR id = '"+freeReaderQAC.GetInt32(4)+"'";
+								freeCmdQAr.CommandText = "SELECT * FROM files WHERE id = '"+freeReaderQAC.GetInt32(3)+"' OR id = $sound";
+								BindSound(freeCmdQAr, freeReaderQAC.GetInt32(4));
 							}
 							else if(freeReaderQAC.GetInt32(4) != 0) {
 								freeCmdQAC = freeConn.CreateCommand();
@@ -160,6 +162,17 @@ public class StartDB : MonoBehaviour
 	/// </summary>
 	static string Escape(string value) {
 		return value.Replace("'", "''");
+	}
+	
+	/// <summary>
+	/// Gives the command's $sound the sound id whose file row is copied beside the image's.
+	/// </summary>
+	static void BindSound(IDbCommand cmd, int soundid) {
+		IDbDataParameter sound = cmd.CreateParameter();
+		sound.ParameterName = "$sound";
+		sound.Value = soundid;
+		cmd.Parameters.Clear();
+		cmd.Parameters.Add(sound);
 	}
 	
 	void ChangeScene() {
