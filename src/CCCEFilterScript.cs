@@ -106,7 +106,7 @@ public class CCCEFilterScript : MonoBehaviour {
                 pop.GetComponentInChildren<UILabel>().text = PlayerPrefs.GetString("CCC_PLEASE_SPEC");
             }
 
-            for (int i = 0; i < arr[0].Count; i++)
+            for (int i = 0; arr != null && i < arr[0].Count; i++)
             {
                 popupList.GetComponent<UIScrollablePopupList>().AddItem(arr[1][i], arr[0][i]);
             }
@@ -118,13 +118,13 @@ public class CCCEFilterScript : MonoBehaviour {
                 Destroy(c.gameObject);
             }
 
-            for (int i = 0; i < arr[0].Count; i++)
+            for (int i = 0; arr != null && i < arr[0].Count; i++)
             {
                 GameObject go = (GameObject)Instantiate(prefContent);
 
                 go.transform.parent = _scrollViewContentsTable.transform;
                 go.transform.localScale = Vector3.one;
-                go.transform.GetChild(0).GetComponent<UILabel>().text = arr[1][i].ToString().SetThai();
+                go.transform.GetChild(0).GetComponent<UILabel>().text = ((string)arr[1][i]).SetThai();
                 go.transform.GetChild(1).GetComponent<UILabel>().text = arr[3][i];
                 go.transform.GetChild(2).name = (string)arr[4][i] + "/" + (string)arr[2][i];
             }
@@ -160,6 +160,11 @@ public class CCCEFilterScript : MonoBehaviour {
         {
             go.GetComponentInChildren<UISlider>().value = www.progress;
             yield return new WaitForEndOfFrame();
+        }
+        if (www.error != null)
+        {
+            Destroy(go);
+            yield break;
         }
         if (!Directory.Exists(Application.persistentDataPath + "/contents/files"))
         {
@@ -199,6 +204,7 @@ public class CCCEFilterScript : MonoBehaviour {
 
         Encryption.EncryptFolder(Application.persistentDataPath + "/contents/" + str[0], Application.persistentDataPath + "/contents/files/" + str[0] + ".enh", "ENCRYPTION_PASSWORD");
         WWW www = new WWW("file:///" + Application.persistentDataPath + "/contents/files/" + str[0] + ".enh");
+        yield return www;
 
         byte[] file = www.bytes;
 
@@ -226,6 +232,7 @@ public class CCCEFilterScript : MonoBehaviour {
         {
             print("error");
             print(w.error);
+            Destroy(go);
         }
         else if (w.uploadProgress == 1 || w.isDone)
         {
@@ -241,6 +248,7 @@ public class CCCEFilterScript : MonoBehaviour {
             {
                 print("error 2");
                 print(w2.error);
+                Destroy(go);
             }
             else
             {

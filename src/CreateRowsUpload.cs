@@ -69,6 +69,7 @@ public class CreateRowsUpload : MonoBehaviour
 					_cc2.num_quiz = _QQA.GetInteger("count");
 					_cc.ex_type.Add (_cc2);
 				}
+				_QQA.Release();
 				_qQA.Close();
 
 				

@@ -151,6 +151,11 @@ public class DownloadEX : MonoBehaviour {
         }
         WWW www = new WWW(url);
         yield return www;
+        if (www.error != null)
+        {
+            isProcress = false;
+            yield break;
+        }
         File.WriteAllBytes(filePath, www.bytes);
         
         if (File.Exists(filePath))
@@ -172,11 +177,10 @@ public class DownloadEX : MonoBehaviour {
                 Directory.Delete(Application.persistentDataPath + "/contents/files/", true);
                 slideSaveMoveIn();
                 MenuFile.current.ReLoad();
-                isProcress = false;
 
             }
         }
-        
+        isProcress = false;
     }
     public void ClosePopup()
     {

@@ -46,6 +46,7 @@ public class Sender : MonoBehaviour {
 		}else{
 			result = checkLogin.text;
 		}
+		checkLogin.Dispose();
 		action(result);
 	}
 }

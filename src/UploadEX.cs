@@ -100,7 +100,7 @@ public class UploadEX : MonoBehaviour {
 
 		List<BinaryData> binaryDatas = new List<BinaryData>();
 		string path = GetZip(detail.id);
-		while (!File.Exists(path)) yield return null;
+		if (!File.Exists(path)) { isProcress = false; yield break; }
 		FileInfo file = new FileInfo(path);
 		binaryDatas.Add(new BinaryData("file", file));
 

@@ -73,8 +73,8 @@ public class UserLogin : MonoBehaviour {
 			if(res != "false"){
 				print(res);
 				detail.user = JsonConvert.DeserializeObject<user>(res);
-				detail.user.password = passowrd.value;
 				if(remember.value) PlayerPrefs.SetString("account", JsonConvert.SerializeObject(detail.user));
+				detail.user.password = passowrd.value;
 				ShowAlert("LOGIN_COMPLETE");
 				SetButton();
 				GetComponent<SettingScript>().Submit();

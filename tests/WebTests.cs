@@ -124,6 +124,7 @@ namespace Tests
             Player.Reset(Game.Data);
             Game.Load(3);
             Assert.Equal(2, UserLogin.current.detail.user.id);
+            Assert.DoesNotContain("\"password\":\"teacher2\"", PlayerPrefs.GetString("account"));
             Game.Select("UI Root/MenuPopup", PlayerPrefs.GetString("CCC_SETTING"));
             Assert.Equal("teacher2@example.com", Player.Find(Account + "Username").GetComponent<UIInput>().value);
             Assert.True(Player.Find(Account + "Remember").GetComponent<UIToggle>().value);
@@ -252,6 +253,31 @@ namespace Tests
             Assert.Equal("2", Game.Text("UI Root/FileManage/Content/File 1/Counts/Type6"));
         }
 
+        [Fact]
+        public void ADownloadThatFailsWritesNothingAndFreesThePopup()
+        {
+            ToFiles();
+            string name = "Broken " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            using (HttpClient http = new HttpClient())
+            using (MultipartFormDataContent form = new MultipartFormDataContent())
+            {
+                foreach (var f in new Dictionary<string, string> { { "module", "ex" }, { "target", "upload-ex" }, { "name", name }, { "module_code", "M-SCI-01" }, { "user_id", "1" }, { "ex_json", "[" + string.Join(",", Enumerable.Repeat("{}", 8)) + "]" } })
+                    form.Add(new StringContent(f.Value), f.Key);
+                form.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", "file.zip");
+                Assert.Equal("upload_success", http.PostAsync(servers.Service, form).Result.Content.ReadAsStringAsync().Result);
+            }
+            Game.Click("UI Root/FileManage/MENU/btnDL");
+            Game.Select(Down + "Courseware", "Science");
+            Sender.current.mainUrl = servers.Licence;
+            Game.Click(Row(Down, name));
+            Assert.False(File.Exists(Game.Data + "/contents/files/file.zip"));
+            Sender.current.mainUrl = servers.Service;
+            Game.Click(Row(Down, name));
+            Assert.Empty(Game.Sql(Game.Data + "/contents/contents.db", "SELECT id FROM contents WHERE name = $p0", name));
+            Game.Click(Down + "Close");
+            Assert.Null(Player.Find(Down + "Title"));
+        }
+
         // ---------------------------------------------------------------- the licence server's content exchange
 
         [Fact]
@@ -264,6 +290,7 @@ namespace Tests
             try { Game.Click("UI Root/FileManage/MENU/btnExchange"); }
             finally { Player.Output = console; }
             Assert.Contains(">>>> ERROR: 403", output.ToString());
+            Assert.DoesNotContain("NullReferenceException", output.ToString());
             Assert.Empty(Player.Find("UI Root/ExchangePopup/Grade").GetComponent<UIPopupList>().items);
             Assert.Equal(PlayerPrefs.GetString("CCC_PLEASE_SPEC"), Game.Text("UI Root/ExchangePopup/Grade/Label"));
             Game.Click("UI Root/ExchangePopup/Close");
@@ -272,6 +299,28 @@ namespace Tests
             Assert.Null(Player.Find("UI Root/ExchangePopup"));
             Game.Click("UI Root/FileManage/MENU/btnUL");
             Assert.NotNull(Player.Find(Up + "Alert"));
+        }
+
+        [Fact]
+        public void ARefusedExchangeTransferSavesNothingAndTakesItsBarAway()
+        {
+            const string Ex = "UI Root/ExchangePopup/";
+            ToFiles();
+            int cid = NewFile("Halves", 1);
+            Game.Click("UI Root/FileManage/MENU/btnExchange");
+            foreach (string level in new[] { "Unit", "Objective" })
+            {
+                Player.Find(Ex + level).GetComponent<UIPopupList>().AddItem(level + " 1", "1");
+                Game.Select(Ex + level, level + " 1");
+            }
+            Transform table = Player.Find(Ex + "Table").transform;
+            GameObject row = UnityEngine.Object.Instantiate(table.GetComponent<CCCEFilterScript>().prefContent, table);
+            row.transform.GetChild(2).name = cid + "/Halves.enh";
+            Game.Click(Ex + "Table/Row/Name");
+            Assert.Single(Game.Sql(Game.Data + "/contents/contents.db", "SELECT id FROM contents"));
+            Assert.Null(Player.Find("UI Root/PreloadBar"));
+            Game.Click(Ex + "Table/Row/Upload");
+            Assert.Null(Player.Find("UI Root/PreloadBar"));
         }
     }
 }
