@@ -424,7 +424,8 @@ public class FileManage : MonoBehaviour {
 		if(Path.GetExtension(fileSoundPath).ToLower() == ".mp3"){
 			// UnloadAudio disposes the reader, so the MP3 is rebuilt from data on every play.
 			UnloadAudio();
-			LoadAudioFromData (data);
+			// Bytes that cannot be played put the controls back as they were.
+			if (!LoadAudioFromData (data)) { StopAudioAfterLoad (); return; }
 			mWaveOutDevice.Play ();
 			// The stop timer uses the decoded length. A 2.5 minute file gives 150 s.
 			Invoke("StopAudioAfterLoad", Convert.ToSingle(mMainOutputStream.TotalTime.TotalSeconds));

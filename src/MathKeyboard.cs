@@ -73,8 +73,8 @@ public class MathKeyboard : MonoBehaviour {
 	
 	private void SetNewText(string newText){
 		// The new array holds nulls instead of empty strings. UpdateText's check still adds
-		// nothing for them.
-		txtValue = new string[maxCharacter];	
+		// nothing for them. A longer text, typed into the field, gets a slot per character.
+		txtValue = new string[System.Math.Max(maxCharacter, newText.Length)];	
 		int i = 0;
 		
 		if(newText.Length > 0){

@@ -169,16 +169,21 @@ public class QuizTypeControl : MonoBehaviour {
 		GameObject currentObj = delBtn.transform.parent.gameObject;
 		
 		// Deleting anything but the last row re-anchors the next row to the separator of the row
-		// above. Example: deleting "Question 3" takes child 3 and anchors it to child 1's
-		// separator. This needs names to match child order.
+		// above. Example: deleting the third row (child 2) takes child 3 and anchors it to child 1's
+		// separator. Rows are found by child order, as names are not renumbered after a delete.
 		if( currentObj != answerGroup.GetChild( answerGroup.childCount - 1 ).gameObject )
 		{
-			GameObject nextObj = answerGroup.GetChild( int.Parse( currentObj.name.Remove( 0, 9 ) ) ).gameObject;
+			GameObject nextObj = answerGroup.GetChild( currentObj.transform.GetSiblingIndex() + 1 ).gameObject;
 			
-			nextObj.transform.GetChild( 0 ).GetComponent<UIWidget>().topAnchor.target = answerGroup.GetChild( int.Parse( currentObj.name.Remove( 0, 9 ) ) - 2 ).GetChild( 7 );
+			nextObj.transform.GetChild( 0 ).GetComponent<UIWidget>().topAnchor.target = answerGroup.GetChild( currentObj.transform.GetSiblingIndex() - 1 ).GetChild( 7 );
 			nextObj.transform.GetChild( 0 ).GetComponent<UIWidget>().topAnchor.absolute = - 30;
 			
 			nextObj.transform.GetChild( 0 ).GetComponent<UIWidget>().ResetAnchors();
+		}
+		else
+		{
+			// The next row added hangs below the separator of the row above instead.
+			currentSeperator = answerGroup.GetChild( answerGroup.childCount - 2 ).GetChild( 7 ).gameObject;
 		}
 		Destroy( currentObj );
 	}
@@ -344,11 +349,11 @@ public class QuizTypeControl : MonoBehaviour {
 		{
 			if(data[0] == "True")
 			{
-				target.GetChild(0).GetComponent<UIToggle>().value = true;
+				target.GetChild(0).GetChild(0).GetComponent<UIToggle>().value = true;
 			}
 			else if(data[0] == "False")
 			{
-				target.GetChild(1).GetComponent<UIToggle>().value = true;
+				target.GetChild(0).GetChild(1).GetComponent<UIToggle>().value = true;
 			}
 		}
 	}
@@ -394,11 +399,12 @@ public class QuizTypeControl : MonoBehaviour {
 		{
 			for(int j = 0; j < dat.GetLength(1); ++j)
 			{
-				// Counts every non-empty cell, so it only equals the row count when, on average,
-				// one cell per row is filled.
+				// Counts a row once, at its first non-empty cell, so it equals the row count when
+				// every row has text, a picture or a sound.
 				if(dat[i, j] != null && dat[i, j] != string.Empty)
 				{
 					unfill++;
+					break;
 				}
 			}
 		}

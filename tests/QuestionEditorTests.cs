@@ -44,9 +44,10 @@ namespace Tests
             Game.Load(4);
         }
 
-        static string Rows(string sql) { return string.Join("; ", Game.Sql(Db, sql).Select(r => string.Join(",", r))); }
+        static string Rows(string sql, string db = null) { return string.Join("; ", Game.Sql(db ?? Db, sql).Select(r => string.Join(",", r))); }
 
         static void Tab(int type) { Game.Click(E + "menuGroup/Menu " + type); }
+        static void Save() { Game.Click(E + "Save"); Player.Run(1); }
         static void Pick(string button, string file) { Game.Click(button); Assert.True(Player.DialogOpen); Player.AnswerDialog(file); Player.Run(0.3f); }
 
         static string Png(int width, int height)
@@ -373,6 +374,118 @@ namespace Tests
             Game.Click(E + "Save");
             Player.Run(1);
             Assert.Equal("A,1; D,2", Rows("SELECT question, sort FROM question ORDER BY id"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void StoredAnswersFewerThanTheFormsRowsAreShownEditedAndSaved()
+        {
+            Open("INSERT INTO question VALUES (1, 1, 1, 'Pick', 1, 0, 0, 0, 1, '', 1), (2, 8, 1, 'Match', 1, 0, 0, 0, 1, '', 1);" +
+                "INSERT INTO choice (qid, choice, imgid, soundid, revision) VALUES (1, 'a', 0, 0, 0), (1, 'b', 0, 0, 0), (1, 'c', 0, 0, 0)");
+            Assert.Equal("c", Value(Form(1) + "answerGroup/Answer 3/Text"));
+            Game.Type(Form(1) + "answerGroup/Answer 4/Text", "d");
+            Tab(8);
+            Assert.Equal("Match", Value(Form(8) + "questionGroup/Question"));
+            Game.Type(Form(8) + "answerGroup/Question 1/Question Textbox", "m");
+            Save();
+            Assert.Equal("a,b,c,d; m", Rows("SELECT group_concat(choice) FROM choice GROUP BY qid ORDER BY qid"));
+
+            Tab(1);
+            QuestionManager.ContentEditor editor = Player.Find(E).GetComponent<QuestionManager.ContentEditor>();
+            editor.SetContentEmptyData(0, 0);
+            Assert.Equal(4, ((QuestionManager.FileController.tempcontent.questionType[0] as System.Collections.ArrayList)[0] as QuestionManager.QuestionRow).answerList.Count);
+            editor.DisplayContent();
+            Game.Type(Form(1) + "answerGroup/Answer 2/Text", "z");
+            Save();
+            Assert.Equal(",z,,; m", Rows("SELECT group_concat(choice) FROM choice GROUP BY qid ORDER BY qid"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void ALoneQuestionWithOnlyALaterAnswerIsSavedWithItsAnswersInPlace()
+        {
+            Open();
+            string answer = Form(1) + "answerGroup/Answer 2/";
+            Game.Type(answer + "Text", "x");
+            Game.Click(answer + "Media/Image/Default");
+            Pick(answer + "Media/Image/Manage/Select", Png(20, 10));
+            Save();
+            Assert.Equal("1,1", Rows("SELECT qfid, sort FROM question"));
+            Assert.Equal(",x,,", Rows("SELECT group_concat(choice) FROM choice WHERE qid = (SELECT id FROM question)"));
+            Game.Load(4);
+            Assert.Equal("x", Value(answer + "Text"));
+            Assert.Contains("[picture 20x10", Player.Show(answer + "Media/Image/Default"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void SaveAsWritesQuestionsAnswersAndMediaIntoTheNewFile()
+        {
+            Open("INSERT INTO question VALUES (1, 4, 1, 'Spell cat', 1, 0, 0, 0, 1, '', 1); INSERT INTO choice (qid, choice) VALUES (1, 'cat')");
+            string image = Form(1) + "questionGroup/Media/Image/", copy = Game.Data + "/contents/2/";
+            Game.Type(Form(1) + "questionGroup/Question", "Q");
+            Game.Click(image + "Default");
+            Pick(image + "Manage/Select", Png(20, 10));
+            Directory.CreateDirectory(copy);
+            File.Copy(Application.streamingAssetsPath + "/qa.db", copy + "qa.db");
+            Player.Find(E).GetComponent<QuestionManager.FileController>().SaveAsFileData(2, Player.Find(E + "Save"));
+            Player.Run(1);
+            Assert.Equal("Q,1,2; Spell cat,1,2", Rows("SELECT question, sort, cid FROM question ORDER BY qfid", copy + "qa.db"));
+            Assert.Equal("cat", Rows("SELECT choice FROM choice JOIN question ON question.id = qid WHERE qfid = 4", copy + "qa.db"));
+            Assert.Equal("image.png", Rows("SELECT filename FROM files JOIN question ON files.id = imgid", copy + "qa.db"));
+            Assert.True(File.Exists(copy + Rows("SELECT id FROM question WHERE qfid = 1", copy + "qa.db") + "/image.png"));
+            Assert.Equal("Spell cat", Rows("SELECT question FROM question"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void MatchingRowsHangInOrderAfterDeletesAnywhere()
+        {
+            Open();
+            Tab(8);
+            string rows = Form(8) + "answerGroup/";
+            Game.Click(Form(8) + "Add");
+            Game.Click(rows + "Question 2/Delete");
+            Game.Click(Form(8) + "Add");
+            Assert.Same(Player.Find(rows + "Question 1/Separator").transform, Player.Find(rows + "Question 3/Anchor").GetComponent<UIWidget>().topAnchor.target);
+            Game.Click(Form(8) + "Add");
+            Game.Click(rows + "Question 3/Delete");
+            Assert.Equal(new[] { "Question 1", "Question 4" }, Player.Find(rows).transform.Cast<Transform>().Select(t => t.name));
+            Assert.Same(Player.Find(rows + "Question 1/Separator").transform, Player.Find(rows + "Question 4/Anchor").GetComponent<UIWidget>().topAnchor.target);
+            NoErrors();
+        }
+
+        [Fact]
+        public void FormsGiveBackTheAnswerSetAndCountFilledAnswersByRow()
+        {
+            Open();
+            QuizTypeControl trueOrFalse = Player.Find(E + "contentGroup").transform.Find("True or False").GetComponent<QuizTypeControl>();
+            trueOrFalse.SetAnsData(new[] { "False" });
+            Assert.Equal("False", trueOrFalse.GetAnsData()[0]);
+            Game.Type(Form(1) + "questionGroup/Question", "Q");
+            for (int i = 1; i <= 4; i++)
+            {
+                string row = Form(1) + "answerGroup/Answer " + i + "/";
+                Game.Type(row + "Text", "x");
+                Game.Click(row + "Media/Image/Default");
+                Pick(row + "Media/Image/Manage/Select", Png(20, 10));
+            }
+            Assert.True(Player.Find(Form(1)).GetComponent<QuizTypeControl>().VerifyMultiStatus());
+            NoErrors();
+        }
+
+        [Fact]
+        public void MathKeysWorkOnAnAnswerTypedLongerThanTheirLimit()
+        {
+            Open();
+            Tab(5);
+            string answer = Form(5) + "answerGroup/Answer";
+            Game.Type(answer, "12345678901");
+            Game.Click(answer);
+            Game.Click(Form(5) + "Keyboard/1");
+            Assert.Equal("12345678901", Value(answer));
+            Game.Click(Form(5) + "Keyboard/delete");
+            Assert.Equal("1234567890", Value(answer));
             NoErrors();
         }
 

@@ -194,8 +194,10 @@ namespace QuestionManager
                     numChoice = Mathf.Clamp(answerData.Count, 1, answerData.Count + 1);
                 }
                 ((FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList)[FileController.currentNo] as QuestionRow).numChoice = numChoice;
-                // One slot per choice. answerData must have at least numChoice entries, or the
-                // loop below runs past its end.
+                // One slot per choice. A choice with no stored answer gets a blank one, so answerData
+                // has at least numChoice entries for the loop below and for SetContentData.
+                while (answerData.Count < numChoice)
+                    answerData.Add(new AnswerRow { choice = string.Empty, imgfile = new FileRow(), soundfile = new FileRow() });
                 answerText = new string[numChoice];
 
                 // Every input is cleared before filling, so rows with no stored answer do not keep
@@ -370,6 +372,7 @@ namespace QuestionManager
             quiz = GetComponentInChildren<QuizTypeControl>();
             ((FileController.tempcontent.questionType[currentMenu] as ArrayList)[currentNo] as QuestionRow).question = string.Empty;
             ((FileController.tempcontent.questionType[currentMenu] as ArrayList)[currentNo] as QuestionRow).numChoice = 0;
+            ((((FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList)[FileController.currentNo]) as QuestionRow).answerList as ArrayList).Clear();
 
             for (int i = 0; i < quiz.answerGroup.childCount; i++)
             {
@@ -401,7 +404,8 @@ namespace QuestionManager
                 row.soundid = 0;
                 // Revision -1 marks these rows. ForSetQuestion uses 0 instead.
                 row.revision = -1;
-                ((((FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList)[FileController.currentNo]) as QuestionRow).answerList as ArrayList).Clear();
+                row.imgfile = new FileRow();
+                row.soundfile = new FileRow();
                 (((FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList)[FileController.currentNo]) as QuestionRow).answerList.Add(row);
             }
         }

@@ -159,6 +159,7 @@ public class FileController : MonoBehaviour {
 				int countA = 0;
 				while(query3.Step()){
 					AnswerRow tempans = new AnswerRow();
+					a = false;
 					
 					tempans.id = query3.GetInteger("id");
 					tempans.qid = query3.GetInteger("qid");
@@ -199,8 +200,8 @@ public class FileController : MonoBehaviour {
 						a = true;
 					}
 					
-					// a carries over between choices, so once one choice has content, every later
-					// choice is counted as well.
+					// a is worked out again for each choice, so only choices with content are
+					// counted.
 					if(a){
 						countA++;
 					}
@@ -557,11 +558,15 @@ public class FileController : MonoBehaviour {
 							insert = true;
 						}
 						
-						// Writes the lone otherwise-empty question the first time its first choice
-						// has content. The imgid and soundid passed here are the choice's.
-						if(!insertq && insert && t.Count == 1 && nc == 0){
-							QAController.SaveQuestion(qaID[qType], cfid, question.question, na+1, imgid.ToString(), soundid.ToString(), question.score, question.description, question.status, question.revision.ToString());
+						// Writes the lone otherwise-empty question, with no media of its own, the first
+						// time one of its choices has content. The empty choices before that one are
+						// written too, so every choice keeps its position and media folder.
+						if(!insertq && insert && t.Count == 1){
+							QAController.SaveQuestion(qaID[qType], cfid, question.question, na+1, "0", "0", question.score, question.description, question.status, question.revision.ToString());
 							qid = QAController.GetQid(na+1, qaID[qType]);
+							insertq = true;
+							foreach(AnswerRow empty in question.answerList.GetRange(0, nc))
+								QAController.SaveChoice(qid, empty.choice, "0", "0", empty.answer1, empty.answer2, empty.answer3, empty.answer4, empty.score, empty.description, "0");
 						}
 						
 						if(insert)
@@ -631,27 +636,12 @@ public class FileController : MonoBehaviour {
 		));
 	}
 	
-	//Save as
-	public void SaveAsFileData (int newCid) { 
-		ContentEditor drag = GetComponentInChildren<ContentEditor>();
-		drag.SetContentData();
-
-		print("******* ---- Save Jaaaaaaaaaaaa ---- *******");
-		
-		QuestionRow question;
-		ArrayList t;
-		
-		//Save Question
-			for (int qType = 0; qType < qaID.Count; qType++){
-				t = tempcontent.questionType[qType] as ArrayList;
-				for(int na = 0; na < t.Count; na++){	
-					question = (tempcontent.questionType[qType] as ArrayList)[na] as QuestionRow;
-				// Here sort is the 0-based na, and the stored imgid and soundid are written
-				// without copying any files.
-				QAController.SaveQuestion((int)qaID[qType],newCid,question.question,na,question.imgid.ToString(),question.soundid.ToString(),
-							question.score,question.description,question.status,question.revision.ToString());
-				}
-			}	
+	//Save as: the editor's file becomes newCid (a content file whose qa.db exists), and Save then
+	//writes every question, choice and media file into it.
+	public void SaveAsFileData (int newCid, GameObject self) { 
+		cfid = newCid;
+		QAController.SetFileID(cfid);
+		SaveFileData(self);
 	}//End func
 	public void DeleteData () {
 		print("******* ----- Delete Jaaaaaaaaaaaa ----- *******");

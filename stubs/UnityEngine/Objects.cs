@@ -232,6 +232,7 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parent != null) t = t.parent; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
+        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
         public Transform Find(string path)
         {
             Transform t = this;
