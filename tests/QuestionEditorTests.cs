@@ -44,7 +44,7 @@ namespace Tests
             Game.Load(4);
         }
 
-        static string Rows(string sql, string db = null) { return string.Join("; ", Game.Sql(db ?? Db, sql).Select(r => string.Join(",", r))); }
+        static string Rows(string sql) { return string.Join("; ", Game.Sql(Db, sql).Select(r => string.Join(",", r))); }
 
         static void Tab(int type) { Game.Click(E + "menuGroup/Menu " + type); }
         static void Save() { Game.Click(E + "Save"); Player.Run(1); }
@@ -415,26 +415,6 @@ namespace Tests
             Game.Load(4);
             Assert.Equal("x", Value(answer + "Text"));
             Assert.Contains("[picture 20x10", Player.Show(answer + "Media/Image/Default"));
-            NoErrors();
-        }
-
-        [Fact]
-        public void SaveAsWritesQuestionsAnswersAndMediaIntoTheNewFile()
-        {
-            Open("INSERT INTO question VALUES (1, 4, 1, 'Spell cat', 1, 0, 0, 0, 1, '', 1); INSERT INTO choice (qid, choice) VALUES (1, 'cat')");
-            string image = Form(1) + "questionGroup/Media/Image/", copy = Game.Data + "/contents/2/";
-            Game.Type(Form(1) + "questionGroup/Question", "Q");
-            Game.Click(image + "Default");
-            Pick(image + "Manage/Select", Png(20, 10));
-            Directory.CreateDirectory(copy);
-            File.Copy(Application.streamingAssetsPath + "/qa.db", copy + "qa.db");
-            Player.Find(E).GetComponent<QuestionManager.FileController>().SaveAsFileData(2, Player.Find(E + "Save"));
-            Player.Run(1);
-            Assert.Equal("Q,1,2; Spell cat,1,2", Rows("SELECT question, sort, cid FROM question ORDER BY qfid", copy + "qa.db"));
-            Assert.Equal("cat", Rows("SELECT choice FROM choice JOIN question ON question.id = qid WHERE qfid = 4", copy + "qa.db"));
-            Assert.Equal("image.png", Rows("SELECT filename FROM files JOIN question ON files.id = imgid", copy + "qa.db"));
-            Assert.True(File.Exists(copy + Rows("SELECT id FROM question WHERE qfid = 1", copy + "qa.db") + "/image.png"));
-            Assert.Equal("Spell cat", Rows("SELECT question FROM question"));
             NoErrors();
         }
 

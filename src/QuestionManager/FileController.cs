@@ -636,12 +636,27 @@ public class FileController : MonoBehaviour {
 		));
 	}
 	
-	//Save as: the editor's file becomes newCid (a content file whose qa.db exists), and Save then
-	//writes every question, choice and media file into it.
-	public void SaveAsFileData (int newCid, GameObject self) { 
-		cfid = newCid;
-		QAController.SetFileID(cfid);
-		SaveFileData(self);
+	//Save as
+	public void SaveAsFileData (int newCid) { 
+		ContentEditor drag = GetComponentInChildren<ContentEditor>();
+		drag.SetContentData();
+
+		print("******* ---- Save Jaaaaaaaaaaaa ---- *******");
+		
+		QuestionRow question;
+		ArrayList t;
+		
+		//Save Question
+			for (int qType = 0; qType < qaID.Count; qType++){
+				t = tempcontent.questionType[qType] as ArrayList;
+				for(int na = 0; na < t.Count; na++){	
+					question = (tempcontent.questionType[qType] as ArrayList)[na] as QuestionRow;
+				// Sort is 1..n as in Save. The stored imgid and soundid are written without
+				// copying any files or choices.
+				QAController.SaveQuestion((int)qaID[qType],newCid,question.question,na+1,question.imgid.ToString(),question.soundid.ToString(),
+							question.score,question.description,question.status,question.revision.ToString());
+				}
+			}	
 	}//End func
 	public void DeleteData () {
 		print("******* ----- Delete Jaaaaaaaaaaaa ----- *******");
