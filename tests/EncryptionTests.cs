@@ -22,7 +22,9 @@ namespace Tests
             Assert.Equal("first file", File.ReadAllText(Game.Data + "/out/pack/a.txt"));
             Assert.Equal(new byte[] { 0, 1, 2, 250, 251 }, File.ReadAllBytes(Game.Data + "/out/pack/b.bin"));
 
-            Assert.ThrowsAny<System.Exception>(() => Encryption.Decrypt(ref progress, Game.Data + "/pack.enc", Game.Data + "/wrong", "other"));
+            // A wrong key mostly fails on the padding; where the padding happens to fit, what comes out is no zip.
+            try { Encryption.Decrypt(ref progress, Game.Data + "/pack.enc", Game.Data + "/wrong", "other"); }
+            catch (System.Security.Cryptography.CryptographicException) { }
             Assert.False(File.Exists(Game.Data + "/wrong/pack/a.txt"));
         }
     }
