@@ -1,4 +1,3 @@
-// stubs/Server/Licence.cs
 // Stands in for the licence server behind LogInNew.url (a PHP script taking a posted `cmd`) and
 // LogInNew.zipFileUrl (a folder of .enh files), as LogInNew and CCCEFilterScript use them.
 // It ALWAYS REFUSES and never makes a key: any path and method is accepted, and the answer

@@ -1,6 +1,5 @@
-// stubs/Server/Program.cs
-// Stands in for the two outside servers of the quiz-authoring tool, for headless runs and tests
-// (design.md section 5): the web service that Sender talks to (Service.cs) and the licence server
+// Stands in for the two outside servers of the quiz-authoring tool, for headless runs and tests:
+// the web service that Sender talks to (Service.cs) and the licence server
 // behind LogInNew.url / zipFileUrl (Licence.cs), which always refuses. Loopback only.
 //
 //   dotnet run --project stubs/Server -- --service-port 5080 --licence-port 5081 --data DIR [--seed FILE]

@@ -1,4 +1,3 @@
-// stubs/Server/Service.cs
 // Stands in for the quiz tool's web service, the one script behind Sender.mainUrl. Every call is a
 // POST to that one address; the form fields `module` and `target` pick the call (the path is not
 // looked at). Written from the callers: UserLogin, UploadEX, DownloadEX, CreateRowsDownload.
