@@ -437,9 +437,8 @@ public class FileController : MonoBehaviour {
 				notPress = false;
 			}, 0.75f ,null);
 
-			ContentEditor drag = GetComponentInChildren<ContentEditor>();
 			// Pulls what is in the editor into tempcontent before anything is written.
-			drag.SetContentData();
+			GetComponentInChildren<ContentEditor>().SetContentData();
 			
 			questScrollGroup.transform.GetChild(currentMenu).GetChild(currentNo).GetComponent<QuestionInteraction>().ActiveSelf();
 			print("******* ---- Save Jaaaaaaaaaaaa ---- *******");
@@ -638,8 +637,7 @@ public class FileController : MonoBehaviour {
 	
 	//Save as
 	public void SaveAsFileData (int newCid) { 
-		ContentEditor drag = GetComponentInChildren<ContentEditor>();
-		drag.SetContentData();
+		GetComponentInChildren<ContentEditor>().SetContentData();
 
 		print("******* ---- Save Jaaaaaaaaaaaa ---- *******");
 		
@@ -653,7 +651,7 @@ public class FileController : MonoBehaviour {
 					question = (tempcontent.questionType[qType] as ArrayList)[na] as QuestionRow;
 				// Sort is 1..n as in Save. The stored imgid and soundid are written without
 				// copying any files or choices.
-				QAController.SaveQuestion((int)qaID[qType],newCid,question.question,na+1,question.imgid.ToString(),question.soundid.ToString(),
+				QAController.SaveQuestion(qaID[qType],newCid,question.question,na+1,question.imgid.ToString(),question.soundid.ToString(),
 							question.score,question.description,question.status,question.revision.ToString());
 				}
 			}	
