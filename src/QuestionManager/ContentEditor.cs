@@ -372,7 +372,7 @@ namespace QuestionManager
             quiz = GetComponentInChildren<QuizTypeControl>();
             ((FileController.tempcontent.questionType[currentMenu] as ArrayList)[currentNo] as QuestionRow).question = string.Empty;
             ((FileController.tempcontent.questionType[currentMenu] as ArrayList)[currentNo] as QuestionRow).numChoice = 0;
-            ((((FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList)[FileController.currentNo]) as QuestionRow).answerList as ArrayList).Clear();
+            (((FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList)[FileController.currentNo]) as QuestionRow).answerList.Clear();
 
             for (int i = 0; i < quiz.answerGroup.childCount; i++)
             {
