@@ -275,8 +275,8 @@ public class FileController : MonoBehaviour {
 				temp.soundfile =  new FileRow();
 
 				// This tests the type id, not qfid.
-				int numQuestion = (id == 8 ? 1 : 10);
-				for(int i=1; i<=numQuestion; i++){
+				int numAnswer = (id == 8 ? 1 : 10);
+				for(int i=1; i<=numAnswer; i++){
 					AnswerRow tempans = new AnswerRow();
 					tempans.id = 0;
 					tempans.qid = 0;
