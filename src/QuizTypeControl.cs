@@ -391,7 +391,7 @@ public class QuizTypeControl : MonoBehaviour {
 	{
 		bool quesFilled = CheckFill(questionGroup, questionStyle);
 		bool ansFilled = false;
-		int unfill = 0;
+		int filledRows = 0;
 		
 		string[,] dat = FetchMultipleChoice();
 		
@@ -403,13 +403,13 @@ public class QuizTypeControl : MonoBehaviour {
 				// every row has text, a picture or a sound.
 				if(dat[i, j] != null && dat[i, j] != string.Empty)
 				{
-					unfill++;
+					filledRows++;
 					break;
 				}
 			}
 		}
 		
-		if(unfill == dat.GetLength(0))
+		if(filledRows == dat.GetLength(0))
 		{
 			ansFilled = true;
 		}
