@@ -149,16 +149,16 @@ namespace QuestionManager
 			 * However, if there is one question, use final process, remove its current question
 			 * and create a default question.
 			 */
-			int currentNo = gameObject.transform.childCount;
+			int buttonCount = gameObject.transform.childCount;
 
-			if(currentNo > 1)
+			if(buttonCount > 1)
 			{
 				(FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList).RemoveAt(FileController.currentNo);
 				FileController.RemoveQuestionNumber();
 				
 				// The row at currentNo is removed but the last button is destroyed; SetQuestionTab
 				// then renumbers the buttons that remain, so indices still line up.
-				Destroy(this.transform.GetChild(currentNo - 1).gameObject);
+				Destroy(this.transform.GetChild(buttonCount - 1).gameObject);
 				
 				int count = (FileController.tempcontent.questionType[FileController.currentMenu] as ArrayList).Count;
 
