@@ -18,9 +18,9 @@ public class Encryption
         WWW _www = new WWW("file:///" + srcPath + ".zip");
 		while(!_www.isDone){}
 
-		byte[] _plain = Enc(_www.bytes, password);
+		byte[] _cipher = Enc(_www.bytes, password);
 		FileStream _fileZip = new FileStream(destPath, FileMode.Create, FileAccess.Write);
-		_fileZip.Write (_plain, 0, _plain.Length);
+		_fileZip.Write (_cipher, 0, _cipher.Length);
 		_fileZip.Close();
 
 		File.Delete(srcPath + ".zip");
@@ -38,12 +38,12 @@ public class Encryption
         WWW _www = new WWW("file:///" + srcPath + ".zip");
         while (!_www.isDone) { }
 
-        byte[] _plain = Enc(_www.bytes, password);
+        byte[] _cipher = Enc(_www.bytes, password);
 
 		Debug.Log ("ENCRYPT FILE: " + destPath);
 		
         FileStream _fileZip = new FileStream(destPath, FileMode.Create, FileAccess.Write);
-        _fileZip.Write(_plain, 0, _plain.Length);
+        _fileZip.Write(_cipher, 0, _cipher.Length);
         _fileZip.Close();
 		
         File.Delete(srcPath + ".zip");
@@ -59,12 +59,12 @@ public class Encryption
 		WWW _www = new WWW("file:///" + srcPath);
 		while(!_www.isDone){}
 
-		byte[] _cipher = Dec(_www.bytes, password);
+		byte[] _plain = Dec(_www.bytes, password);
 
 		Debug.Log ("DECRYPT FILE: " + srcPath);
 
 		FileStream _fileZip = new FileStream(Application.persistentDataPath+"/temp.zip", FileMode.Create, FileAccess.Write);
-		_fileZip.Write (_cipher, 0, _cipher.Length);
+		_fileZip.Write (_plain, 0, _plain.Length);
 		_fileZip.Close();
 		
 		if(replace)
