@@ -748,7 +748,7 @@ public class QAController : MonoBehaviour   {
 	/// <summary>
 	/// Removes only the files row. The media file on disk is removed with its content folder.
 	/// </summary>
-	public static void DeleteFileByID(int id,string i) {
+	public static void DeleteFileByID(int id,string path) {
 		dbManager.Execute("DELETE FROM files WHERE id = '" + id + "'");
     }
 
