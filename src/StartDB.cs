@@ -63,7 +63,7 @@ public class StartDB : MonoBehaviour
 			paidConn = new SqliteConnection("URI=file:"+pathDesPaidDB);
 			paidConn.Open();
 			
-			while((freeReader).Read()) {
+			while(freeReader.Read()) {
 				// Each content gets its own folder holding a fresh copy of the qa.db template,
 				// overwriting any existing copy.
 				string newPath = Application.persistentDataPath + "/contents/" + freeReader.GetInt32(0);
@@ -82,7 +82,7 @@ public class StartDB : MonoBehaviour
 				freeCmdQAr = freeConn.CreateCommand();
 				qaConn = new SqliteConnection("URI=file:"+newPath+"/qa.db");
 				qaConn.Open();
-				while ((freeReaderQA).Read()) {
+				while (freeReaderQA.Read()) {
 					
 					
 					// The referenced file rows are copied: those of the image id and the sound id
@@ -98,7 +98,7 @@ public class StartDB : MonoBehaviour
 						}
 						
 						freeReaderQAr = freeCmdQAr.ExecuteReader();
-						while((freeReaderQAr).Read()) {
+						while(freeReaderQAr.Read()) {
 							
 							qaCmd = qaConn.CreateCommand();
 							qaCmd.CommandText = "INSERT INTO files (id, filetype, filename, revision) VALUES ('" + freeReaderQAr.GetInt32(0) + "', '" + Escape(freeReaderQAr.GetString(1)) + "', '" + Escape(freeReaderQAr.GetString(2)) + "', '"+freeReaderQAr.GetInt32(3)+"')";
@@ -114,7 +114,7 @@ public class StartDB : MonoBehaviour
 					freeCmdQAC.CommandText = "SELECT * FROM choice WHERE qid = '"+freeReaderQA.GetInt32(0)+"'";
 					freeReaderQAC = freeCmdQAC.ExecuteReader();
 					freeCmdQAr = freeConn.CreateCommand();
-					while ((freeReaderQAC).Read()) {
+					while (freeReaderQAC.Read()) {
 						
 						if(freeReaderQAC.GetInt32(3) != 0 || freeReaderQAC.GetInt32(4) != 0) {
 							if(freeReaderQAC.GetInt32(3) != 0) {
@@ -128,7 +128,7 @@ public class StartDB : MonoBehaviour
 							}
 							
 							freeReaderQAr = freeCmdQAr.ExecuteReader();
-							while((freeReaderQAr).Read()) {
+							while(freeReaderQAr.Read()) {
 								qaCmd = qaConn.CreateCommand();
 								qaCmd.CommandText = "INSERT INTO files (id, filetype, filename, revision) VALUES ('" + freeReaderQAr.GetInt32(0) + "', '" + Escape(freeReaderQAr.GetString(1)) + "', '" + Escape(freeReaderQAr.GetString(2)) + "', '"+freeReaderQAr.GetInt32(3)+"')";
 								qaReader = qaCmd.ExecuteReader();
