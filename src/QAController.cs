@@ -1,7 +1,6 @@
 using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using SimpleSQL;
