@@ -1,7 +1,6 @@
 using System.IO;
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 using NAudio.Wave;
 using Newtonsoft.Json;
 using SimpleSQL;
@@ -748,7 +747,7 @@ public class QAController : MonoBehaviour   {
 	/// <summary>
 	/// Removes only the files row. The media file on disk is removed with its content folder.
 	/// </summary>
-	public static void DeleteFileByID(int id,string i) {
+	public static void DeleteFileByID(int id,string path) {
 		dbManager.Execute("DELETE FROM files WHERE id = '" + id + "'");
     }
 
