@@ -59,7 +59,7 @@ public class MenuFile : MonoBehaviour {
 	Vector3	tempPos;
 
 	/// <summary>
-	/// Same cached-lookup rule as ImportSetting.current.
+	/// Same cached-lookup rule as AddFileContentEdit.current.
 	/// </summary>
 	public	static	MenuFile	current
 	{

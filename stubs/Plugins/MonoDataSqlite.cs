@@ -1,7 +1,7 @@
 // Stand-in for Mono's SQLite ADO.NET providers (Mono.Data.SqliteClient and Mono.Data.Sqlite), written
 // from the project's callers: src/StartDB.cs uses SqliteConnection("URI=file:path") through
 // System.Data's IDbConnection / IDbCommand / IDataReader; DataControl.cs, DBController.cs and
-// ImportSetting.cs only import the namespaces. Hands on to Microsoft.Data.Sqlite.
+// AddFileContentEdit.cs only import the namespaces. Hands on to Microsoft.Data.Sqlite.
 using System;
 using System.Data;
 
