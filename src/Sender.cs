@@ -31,22 +31,22 @@ public class Sender : MonoBehaviour {
 		for (int i = 0; i < binaryDatas.Count; i++)
 						form.AddBinaryData (binaryDatas [i].name, File.ReadAllBytes (binaryDatas [i].file.FullName), "file" + binaryDatas [i].file.Extension, "multipart/form-data");
 		
-		WWW checkLogin = new WWW (mainUrl, form);
+		WWW www = new WWW (mainUrl, form);
 		print (mainUrl);
 		
 		// Polls once per frame until the request finishes.
-		while (!checkLogin.isDone)
+		while (!www.isDone)
 						yield return new WaitForEndOfFrame();
 		
 		
-		if (!string.IsNullOrEmpty(checkLogin.error))
+		if (!string.IsNullOrEmpty(www.error))
 		{
-			print(checkLogin.error);
-			result = checkLogin.error;
+			print(www.error);
+			result = www.error;
 		}else{
-			result = checkLogin.text;
+			result = www.text;
 		}
-		checkLogin.Dispose();
+		www.Dispose();
 		action(result);
 	}
 }
