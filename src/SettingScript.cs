@@ -25,8 +25,8 @@ public class SettingScript : MonoBehaviour {
 
 	private System.Collections.ArrayList forBlocking = new System.Collections.ArrayList();
 
-	private int w = Convert.ToInt32(1024);
-	private int h = Convert.ToInt32(550);
+	private int w = 1024;
+	private int h = 550;
 	// Use this for initialization
 	void Start () {
 		// Seeds any folder setting that is unset, so later reads never get an empty path.
