@@ -40,41 +40,41 @@ public class CreateRowsUpload : MonoBehaviour
 			_content.transform.parent = _scrollViewContentsTable.transform;
 			_content.transform.localScale = Vector3.one;
 
-			content _cc;
-			_cc = new content();
-			_cc.id = _q.GetInteger("id");
-			_cc.name = _q.GetString("name");
-			_cc.ex_type = new List<ex_type>();
+			content _detail;
+			_detail = new content();
+			_detail.id = _q.GetInteger("id");
+			_detail.name = _q.GetString("name");
+			_detail.ex_type = new List<ex_type>();
 
-			SQLiteDB _qQA = new SQLiteDB();
+			SQLiteDB _dbQA = new SQLiteDB();
 			SQLiteQuery _QQA;
 			int _id = _q.GetInteger("id");
 			string _qad = Application.persistentDataPath +"/contents/"+ _id +"/qa.db";
 			for(int i=0;i<_listType.Count;i++){
-				_qQA.Open(_qad);
+				_dbQA.Open(_qad);
 			
 				string strQA = "SELECT COUNT(question.id) AS count " +
 					"FROM question,question_format " +
 					"WHERE question.cid = ? " +
 						"AND question.qfid = question_format.id " +
 						"AND question_format.format = ?"; 
-				_QQA = new SQLiteQuery(_qQA, strQA);
+				_QQA = new SQLiteQuery(_dbQA, strQA);
 				_QQA.Bind(_id.ToString());
 				_QQA.Bind(_listType[i].ToString());
 				while(_QQA.Step())
 				{
-					ex_type _cc2;
-					_cc2 = new ex_type();
-					_cc2.type_ex = _listType[i].ToString();
-					_cc2.num_quiz = _QQA.GetInteger("count");
-					_cc.ex_type.Add (_cc2);
+					ex_type _exType;
+					_exType = new ex_type();
+					_exType.type_ex = _listType[i].ToString();
+					_exType.num_quiz = _QQA.GetInteger("count");
+					_detail.ex_type.Add (_exType);
 				}
 				_QQA.Release();
-				_qQA.Close();
+				_dbQA.Close();
 
 				
 			}
-			_content.GetComponent<ContentForUpload>().SetDetail(_cc);
+			_content.GetComponent<ContentForUpload>().SetDetail(_detail);
 
 		}
 		_scrollViewContentsTable.GetComponent<UITable>().Reposition();
