@@ -26,7 +26,7 @@ public class SetString : MonoBehaviour {
 
 					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
-						arrCh[i] = (char)((int)63242) ;
+						arrCh[i] = (char)63242 ;
 					} 
 
 				} 
@@ -35,7 +35,7 @@ public class SetString : MonoBehaviour {
 
 					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
-						arrCh[i] = (char)((int)63243) ;
+						arrCh[i] = (char)63243 ;
 					} 
 
 				} 
@@ -44,7 +44,7 @@ public class SetString : MonoBehaviour {
 
 					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
-						arrCh[i] = (char)((int)63244) ;
+						arrCh[i] = (char)63244 ;
 					} 
 
 				} 
@@ -53,7 +53,7 @@ public class SetString : MonoBehaviour {
 
 					if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 					{
-						arrCh[i] = (char)((int)63245) ;
+						arrCh[i] = (char)63245 ;
 					} 
 
 				} 
@@ -61,7 +61,7 @@ public class SetString : MonoBehaviour {
 				{
 						if(i == 0 || (int)arrCh[i-1] != 3636 && (int)arrCh[i-1] != 3637 && (int)arrCh[i-1] != 3638 && (int)arrCh[i-1] != 3639 && (int)arrCh[i-1] != 3635 && (int)arrCh[i-1] != 3633)
 						{
-							arrCh[i] = (char)((int)63246) ;
+							arrCh[i] = (char)63246 ;
 						}
 
 
