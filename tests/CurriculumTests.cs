@@ -35,7 +35,7 @@ namespace Tests
             Assert.Equal(3, Player.loadedLevel);
         }
 
-        static void AddFile(string name)
+        public static void AddFile(string name)
         {
             Game.Click(Files + "MENU/Add");
             Game.Type(Files + "InputBox/Input", name);

@@ -11,21 +11,14 @@ namespace Tests
     {
         const string Files = "UI Root/FileManage/";
 
-        static void AddFile(string name)
-        {
-            Game.Click(Files + "MENU/Add");
-            Game.Type(Files + "InputBox/Input", name);
-            Game.Click(Files + "InputBox/Create");
-        }
-
         static string[] Names() { return Player.Find(Files + "Content").GetComponentsInChildren<UILabel>().Where(l => l.name == "Name").Select(l => l.text).ToArray(); }
 
         [Fact]
         public void AddedFilesGetUniqueNamesAndEightCounts()
         {
             CurriculumTests.ToFileManage();
-            AddFile("Lesson");
-            AddFile("Lesson");
+            CurriculumTests.AddFile("Lesson");
+            CurriculumTests.AddFile("Lesson");
             Assert.Equal(new[] { "Lesson", "Lesson (1)" }, Names());
             Assert.Equal(8, Player.Find(Files + "Content/File 2/Counts").transform.childCount);
             Assert.Equal("0", Game.Text(Files + "Content/File 2/Counts/Type8"));
@@ -37,9 +30,9 @@ namespace Tests
         public void EditModeRenamesAndDeletesFilesWithTheirFolders()
         {
             CurriculumTests.ToFileManage();
-            AddFile("One");
-            AddFile("Two");
-            AddFile("Three");
+            CurriculumTests.AddFile("One");
+            CurriculumTests.AddFile("Two");
+            CurriculumTests.AddFile("Three");
             int two = Player.Find(Files + "Content/File 2").GetComponent<FileInteraction>().id;
             Game.Click(Files + "MENU/Edit");
             Game.Click(Files + "Content/ItemEdit#1/Mark");
@@ -59,9 +52,9 @@ namespace Tests
         public void AFileWithoutItsQuestionDatabaseIsListedWithZeroCounts()
         {
             CurriculumTests.ToFileManage();
-            AddFile("One");
+            CurriculumTests.AddFile("One");
             File.Delete(Game.Data + "/contents/" + Player.Find(Files + "Content/File 1").GetComponent<FileInteraction>().id + "/qa.db");
-            AddFile("Two");
+            CurriculumTests.AddFile("Two");
             Assert.Equal(new[] { "One", "Two" }, Names());
             Assert.Equal("0", Game.Text(Files + "Content/File 1/Counts/Type8"));
             Game.Click(Files + "MENU/btnExport");
@@ -72,8 +65,8 @@ namespace Tests
         public void ExportWritesOneZipPerMarkedFileAndTheNames()
         {
             CurriculumTests.ToFileManage();
-            AddFile("One");
-            AddFile("Two");
+            CurriculumTests.AddFile("One");
+            CurriculumTests.AddFile("Two");
             string folder = Path.Combine(Game.Data, "export");
             Directory.CreateDirectory(folder);
             PlayerPrefs.SetString("exportPath", folder);
@@ -90,7 +83,7 @@ namespace Tests
         public void CancelledExportWritesNothing()
         {
             CurriculumTests.ToFileManage();
-            AddFile("One");
+            CurriculumTests.AddFile("One");
             PlayerPrefs.SetString("exportPath", Game.Data);
             Game.Click(Files + "MENU/btnExport");
             Game.Click(Files + "Content/ItemEdit#1/Mark");

@@ -38,9 +38,7 @@ namespace Tests
         /// <summary>Adds a content file through the add box, then its questions of the given formats (question_format ids) into its qa.db.</summary>
         static int NewFile(string name, params int[] formats)
         {
-            Game.Click("UI Root/FileManage/MENU/Add");
-            Game.Type("UI Root/FileManage/InputBox/Input", name);
-            Game.Click("UI Root/FileManage/InputBox/Create");
+            CurriculumTests.AddFile(name);
             int cid = (int)(long)Game.Sql(Game.Data + "/contents/contents.db", "SELECT id FROM contents WHERE name = $p0", name)[0][0];
             for (int i = 0; i < formats.Length; i++)
                 Game.Sql(Game.Data + "/contents/" + cid + "/qa.db", "INSERT INTO question VALUES (NULL, $p0, $p1, $p2, $p3, 0, 0, 0, 1, '', 1)", formats[i], cid, name + " q" + i, i + 1);
