@@ -135,7 +135,6 @@ namespace Start
             return slide;
         }
 
-        /// <summary>A clickable row (UIEventTrigger): its name label and the eight per-type count labels.</summary>
         /// <summary>A list's sign-in alert, its table, and its row prefab: a name and eight counts, handed to the row's script.</summary>
         static GameObject Rows<T>(Transform p, out GameObject alert, out GameObject table, System.Action<T, UILabel, UILabel[]> wire) where T : MonoBehaviour
         {
