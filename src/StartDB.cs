@@ -147,8 +147,6 @@ public class StartDB : MonoBehaviour
 			
 			freeConn.Close();
 			paidConn.Close();
-			if(qaConn != null)
-				qaConn.Close();
 			File.Delete(pathFreeDB);
 		}
 		
